@@ -1094,12 +1094,24 @@ namespace evnerel {
       handle_res(MSK_XX_getaccdoty(native_task, whichsol, accidx, doty.Length, doty));
     }
     /// <summary>
-    /// Sets xx[first..last-1] of the solution; defines the solution (status unknown, everything
-    /// else zero) when it is not defined yet.
+    /// Sets xx[first..last-1] of the solution and computes the rows' activities xc; defines the
+    /// solution (status unknown, everything else zero) when it is not defined yet.
     /// </summary>
     public void putxxslice(soltype whichsol, int first, int last, double[] xx) {
       checkmin("putxxslice", "xx", xx, last - first);
       handle_res(MSK_XX_putxxslice(native_task, whichsol, first, last, xx));
+    }
+
+    [DllImport ("mosekxx12_0", CharSet = CharSet.Unicode)]
+    private static extern rescode MSK_XX_putbarxj(nint task, soltype whichsol, int j, double[] barxj);
+    /// <summary>
+    /// Sets barX_j of the solution (its lower triangle, column by column, dim*(dim+1)/2 values);
+    /// defines the solution as putxxslice does.
+    /// </summary>
+    public void putbarxj(soltype whichsol, int j, double[] barxj) {
+      long dim = getdimbarvarj(j);
+      checkmin("putbarxj", "barxj", barxj, dim * (dim + 1) / 2);
+      handle_res(MSK_XX_putbarxj(native_task, whichsol, j, barxj));
     }
   }
 }

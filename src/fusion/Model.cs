@@ -471,6 +471,13 @@ Parameter Clone(Model m);
       SolutionStruct sol = Get_solution(solutionptr);
       if (sol == null)
         throw new SolutionError("Solution not available");
+      // Elements were added since the solution was read: read it as the task now holds it.
+      if (sol.Sol_numvar != Task_numvar() || sol.Sol_numcon != Task_numcon() ||
+          sol.Sol_numbarvar != psd_barxlen || sol.Sol_numacc != Task_numacc())
+      {
+        Task_post_solve();
+        sol = Get_solution(solutionptr);
+      }
       if (primal ? !sol.IsPrimalAcceptable(acceptable_sol) : !sol.IsDualAcceptable(acceptable_sol))
         throw new SolutionError(primal ? "Primal solution status is not acceptable" : "Dual solution status is not acceptable");
       return sol;
@@ -550,9 +557,10 @@ Parameter Clone(Model m);
     }
 
     /// <summary>
-    /// Primal values go into the task's solution (putxxslice defines it if needed) and are read
-    /// back with the rest of it; the selected solution, or the interior one when none exists, is
-    /// written. Dual values are kept in the model's copy of the solution.
+    /// Primal values go into the task's solution (putxxslice defines it if needed, putbarxj takes
+    /// the semidefinite ones), after the parameter values, and are read back with the rest of it;
+    /// the selected solution, or the interior one when none exists, is written. Dual values are
+    /// kept in the model's copy of the solution.
     /// </summary>
     protected internal virtual void SetVariableValues(bool primal, long[] nidxs, double[] values)
     {
@@ -567,14 +575,15 @@ Parameter Clone(Model m);
           if (nidxs[i] > 0) old.Yx[nidxs[i] - 1] = values[i];
         return;
       }
+      Flush();
       int numvar = Task_numvar();
       double[] xx = new double[numvar];
       if (old != null && old.Xx != null) Array.Copy(old.Xx, xx, Math.Min(numvar, old.Xx.Length));
       for (int i = 0; i < nidxs.Length; ++i)
         if (nidxs[i] > 0) xx[nidxs[i] - 1] = values[i];
       Task_putxx_slice(which, 0, numvar, xx);
+      Set_barvar_values(which, nidxs, values);
       Task_post_solve();
-      Set_barvar_values(old, Get_solution(which), nidxs, values);
     }
 
     protected internal virtual void GetConstraintValues(bool primal, int[] nidxs, double[] target, int offset)

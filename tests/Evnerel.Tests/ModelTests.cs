@@ -212,7 +212,7 @@ namespace Evnerel.Tests
         Assert.Equal(new double[] { 1.0, 2.0 }, x.Level());
         Assert.Equal(new double[] { 2.0 }, x.Index(1).Level());
         Assert.Equal(4.0, M.PrimalObjValue());
-        Assert.Single(c.Level());
+        Assert.Equal(new double[] { 3.0 }, c.Level());
         Assert.Equal(SolutionStatus.Unknown, M.GetPrimalSolutionStatus(SolutionType.Interior));
         Assert.Equal(ProblemStatus.Unknown, M.GetProblemStatus());
         Assert.Equal(SolutionStatus.Undefined, M.GetPrimalSolutionStatus(SolutionType.Basic));
