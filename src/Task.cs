@@ -1094,8 +1094,8 @@ namespace evnerel {
       handle_res(MSK_XX_getaccdoty(native_task, whichsol, accidx, doty.Length, doty));
     }
     /// <summary>
-    /// Sets xx[first..last-1] of the solution and computes the rows' activities xc; defines the
-    /// solution (status unknown, everything else zero) when it is not defined yet.
+    /// Sets xx[first..last-1] of the solution; defines the solution (status unknown, everything
+    /// else zero) when it is not defined yet. The rows' activities follow when it is read.
     /// </summary>
     public void putxxslice(soltype whichsol, int first, int last, double[] xx) {
       checkmin("putxxslice", "xx", xx, last - first);
