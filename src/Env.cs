@@ -226,7 +226,7 @@ namespace evnerel {
         // The stream is held through a weak handle, so its target can be null once the Stream
         // object has been collected. In that case the message is dropped.
         if (s != null) s.streamCB(Utils.UTF8_to_String(msg));
-      } catch (Exception) {
+      } catch (System.Exception) {
       }
     }
     public Stream get_Stream(streamtype which) {

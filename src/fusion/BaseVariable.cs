@@ -263,10 +263,9 @@ namespace evnerel.fusion
                 }
             }
 
-            // The mirrored entries break row-major order, so the results are reordered before
-            // building the slice. The permutation comes from sorting by native index, not by rsp,
-            // so the output sparsity is not sorted by linear index.
-            CommonTools.ArgQsort(perm, rnidxs, (long[])null, 0L, (long)rnnz);
+            // The mirrored entries break row-major order, so the results are reordered by linear
+            // position before building the slice.
+            CommonTools.ArgQsort(perm, rsp, (long[])null, 0L, (long)rnnz);
 
             long[] ressp = new long[rnnz];
             long[] resnidxs = new long[rnnz];
@@ -408,9 +407,8 @@ namespace evnerel.fusion
                 perm[i] = i;
             }
 
-            // Reordered by the native index sort, as in FromTril, so the output sparsity order
-            // follows that permutation rather than linear position.
-            CommonTools.ArgQsort(perm, rnidxs, (long[])null, 0L, (long)rnnz);
+            // Reordered by linear position, as in FromTril, so the output sparsity is ascending.
+            CommonTools.ArgQsort(perm, rsp, (long[])null, 0L, (long)rnnz);
 
             long[] resnidxs = new long[rnnz];
             long[] ressp = new long[rnnz];
@@ -1015,7 +1013,7 @@ namespace evnerel.fusion
 
         /// <summary>
         /// first is inclusive and last exclusive in every dimension. An empty range in any
-        /// dimension returns a NilVariable instead of a zero-sized slice.
+        /// dimension returns a NilVariable of the slice's empty shape.
         /// </summary>
         public virtual Variable Slice(int[] first, int[] last)
         {
@@ -1052,7 +1050,7 @@ namespace evnerel.fusion
             }
             if (rsize == 0)
             {
-                return new NilVariable();
+                return new NilVariable(rshape);
             }
 
             if (sparsity != null)
@@ -1195,7 +1193,7 @@ namespace evnerel.fusion
             }
             if (first == last)
             {
-                return new NilVariable();
+                return new NilVariable(new int[] { 0 });
             }
 
             if (sparsity != null)

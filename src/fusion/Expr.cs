@@ -880,16 +880,16 @@ namespace evnerel.fusion
         // Left product a*E where E has a.Length rows. The result is reshaped to the length of one
         // row of E.
         if (left && e.GetDim(0) == mx.Length) {
-          return new ExprReshape(new int[] {e.GetDim(1)}, new ExprCrossDot(mdimi, 1, msub, e));
+          return new ExprReshape(new int[] {e.GetDim(1)}, new ExprCrossDot(1, mdimi, msub, new ExprTranspose(e)));
         }
         else if (left && e.GetDim(0) == 1) {
-          return new ExprCrossDot(mdimi, 1, msub, e);
+          return new ExprCrossDot(mdimi, 1, msub, new ExprTranspose(e));
         }
         else if (!left && e.GetDim(1) == mdimi) {
           return new ExprReshape(new int[] {e.GetDim(0)}, new ExprCrossDot(1, mdimi, msub, e));
         }
         else if (!left && e.GetDim(1) == 1)
-          return new ExprCrossDot(mdimi, 1, msub, new ExprTranspose(e));
+          return new ExprTranspose(new ExprCrossDot(mdimi, 1, msub, e));
         else
           throw new DimensionError("Mismatching operand shapes");
       }

@@ -215,9 +215,9 @@ namespace  evnerel.fusion
             if (Sp == null)
             {
                 int nd = indexes.Length;
-                long k = indexes[nd - 1];
+                long k = indexes[0];
                 for (int i = 1, n = nd; i < n; ++i)
-                    k = k * Shape[nd - i] + indexes[nd - i - 1];
+                    k = k * Shape[i] + indexes[i];
 
                 return new ParameterImpl(Model, new int[] { }, null,
                                       new int[] { Nidxs[(int)k] });
@@ -225,9 +225,9 @@ namespace  evnerel.fusion
             else
             {
                 int nd = indexes.Length;
-                long k = indexes[nd - 1];
+                long k = indexes[0];
                 for (int i = 1, n = nd; i < n; ++i)
-                    k = k * Shape[nd - i] + indexes[nd - i - 1];
+                    k = k * Shape[i] + indexes[i];
 
                 // This is a linear search over the sorted pattern. If the position is not stored,
                 // the result is an empty sparse scalar with no entries.

@@ -597,11 +597,15 @@ public class Tools
 
   static public int ToInt(String v)
   {
-    return Int32.Parse(v);
+    int r;
+    if (Int32.TryParse(v, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out r)) return r;
+    throw new ValueConversionError("Invalid integer value");
   }
   static public double ToDouble(String v)
   {
-    return Double.Parse(v);
+    double r;
+    if (Double.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out r)) return r;
+    throw new ValueConversionError("Invalid double value");
   }
   static public double Sqrt(double v)
   {
