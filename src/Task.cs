@@ -778,6 +778,25 @@ namespace evnerel {
                                             termidx.Length, termidx, termweight));
     }
 
+    [DllImport ("mosekxx12_0", CharSet = CharSet.Unicode)]
+    private static extern rescode MSK_XX_emptyafefcollist(nint task, int num, int[] varidx);
+    [DllImport ("mosekxx12_0", CharSet = CharSet.Unicode)]
+    private static extern rescode MSK_XX_emptybarvartermlist(nint task, int num, int[] barvaridx);
+    /// <summary>
+    /// Removes every F entry in the listed columns; the variables stay.
+    /// </summary>
+    public void emptyafefcollist(int[] varidx) {
+      checkarg("emptyafefcollist", "varidx", varidx);
+      handle_res(MSK_XX_emptyafefcollist(native_task, varidx.Length, varidx));
+    }
+    /// <summary>
+    /// Removes every barA, barF and barC term of the listed PSD variables; the variables stay.
+    /// </summary>
+    public void emptybarvartermlist(int[] barvaridx) {
+      checkarg("emptybarvartermlist", "barvaridx", barvaridx);
+      handle_res(MSK_XX_emptybarvartermlist(native_task, barvaridx.Length, barvaridx));
+    }
+
     // ---------------------------------------------------------------- domains (each returns its index)
 
     public long appendrdomain(long n) {

@@ -1353,6 +1353,54 @@ int32_t MSK_XX_putafebarfentrylist(void *task, int64_t numafeidx, const int64_t 
   return RES_OK;
 }
 
+/* Removes every F entry in the listed columns (the variables themselves stay). */
+int32_t MSK_XX_emptyafefcollist(void *task, int32_t num, const int32_t *varidx) {
+  TASK(task);
+  if (num < 0) return RES_ERR_ARGUMENT_DIMENSION;
+  if (num == 0) return RES_OK;
+  NEED(varidx);
+  for (int32_t k = 0; k < num; ++k) CHECK(chk_idx(varidx[k], t->numvar));
+  char *mark = calloc((size_t)t->numvar, 1);
+  if (!mark) return RES_ERR_SPACE;
+  for (int32_t k = 0; k < num; ++k) mark[varidx[k]] = 1;
+  for (int64_t i = 0; i < t->numafe; ++i) {
+    srow_t *r = &t->frow[i]; int64_t q = 0;
+    for (int64_t e = 0; e < r->n; ++e) if (!mark[r->e[e].j]) r->e[q++] = r->e[e];
+    r->n = q;
+  }
+  free(mark);
+  return RES_OK;
+}
+
+/* Removes every term of the listed PSD variables from barA, barF and barC (the variables
+ * themselves stay; emptied barA entries keep their slot). */
+int32_t MSK_XX_emptybarvartermlist(void *task, int32_t num, const int32_t *barvaridx) {
+  TASK(task);
+  if (num < 0) return RES_ERR_ARGUMENT_DIMENSION;
+  if (num == 0) return RES_OK;
+  NEED(barvaridx);
+  for (int32_t k = 0; k < num; ++k) CHECK(chk_idx(barvaridx[k], t->numbarvar));
+  char *mark = calloc((size_t)t->numbarvar, 1);
+  if (!mark) return RES_ERR_SPACE;
+  for (int32_t k = 0; k < num; ++k) mark[barvaridx[k]] = 1;
+  for (int64_t k = 0; k < t->nbara; ++k) if (mark[t->bara[k].j]) psdterm_free(&t->bara[k]);
+  int64_t q = 0;
+  for (int64_t k = 0; k < t->nbarf; ++k) {
+    if (mark[t->barf[k].j]) psdterm_free(&t->barf[k]);
+    else t->barf[q++] = t->barf[k];
+  }
+  t->nbarf = q;
+  q = 0;
+  for (int64_t e = 0; e < t->nbarc; ++e)
+    if (!mark[t->barcj[e]]) {
+      t->barcj[q] = t->barcj[e]; t->barck[q] = t->barck[e]; t->barcl[q] = t->barcl[e]; t->barcv[q] = t->barcv[e];
+      q++;
+    }
+  t->nbarc = q;
+  free(mark);
+  return RES_OK;
+}
+
 /* ------------------------------------------------------------------ domains */
 
 static int32_t append_domain(task_t *t, int32_t type, int64_t n, int64_t nalpha, const double *alpha, int64_t *domidx) {

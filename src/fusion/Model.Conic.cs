@@ -51,6 +51,7 @@ namespace evnerel.fusion
     {
       ConeDomain d = dom.Finalize_and_validate(shape);
       Check_cone(d);
+      long[] doms = Cone_domains(d);
       int n = (int)d.Domsize;
       int[] cols;
       int varid = Alloc_columns(n, out cols);
@@ -68,7 +69,7 @@ namespace evnerel.fusion
       for (int i = 0; i < n; ++i) { ptr[i + 1] = i + 1; cof[i] = afe_scale[afes[i]]; }
       Task_clearafelist(lafes);
       Task_putafeflist(lafes, ptr, cols, cof, new double[n]);
-      Append_accs(cid, d, order, null);
+      Append_accs(cid, d, order, doms, null);
       if (varid >= acon_var.Length) Array.Resize(ref acon_var, Math.Max(varid + 1, acon_var.Length * 2));
       acon_var[varid] = cid + 1;
       int[] nidxs = new int[n];
@@ -97,14 +98,16 @@ namespace evnerel.fusion
     /// </summary>
     public virtual Constraint Constraint(string name, Expression expr, ConeDomain dom)
     {
+      Check_model(expr);
       ConeDomain d = dom.Finalize_and_validate(expr.GetShape());
       Check_cone(d);
+      long[] doms = Cone_domains(d);
       int[] afes = new int[(int)d.Domsize];
       int cid = Alloc_afes(afes);
       int[] order = Cone_order(d, afes);
       Set_scales(d, order);
       Put_afe_rows(afes, expr);
-      Append_accs(cid, d, order, name);
+      Append_accs(cid, d, order, doms, name);
       ConicConstraint c = new ConicConstraint(this, name == null ? "" : name, d, d.Shape, cid, afes, d.Indexnames);
       acons[cid] = c;
       return c;
@@ -276,11 +279,27 @@ namespace evnerel.fusion
       }
     }
 
+    // The task domain of each cone of d, appended before anything else, so that a domain the task
+    // rejects leaves nothing allocated.
+    private long[] Cone_domains(ConeDomain d)
+    {
+      int n = d.Shape[d.Axisidx];
+      int ncones = n == 0 ? 0 : (int)(d.Domsize / n);
+      if (ncones == 0) return new long[0];
+      if (d.Key == QConeKey.InPPowConeSeq || d.Key == QConeKey.InDPowConeSeq)
+      {
+        int nleft = d.Alpha.Length / ncones;
+        return d.Key == QConeKey.InPPowConeSeq ? Task_append_domain_ppow_seq(n, nleft, d.Alpha) : Task_append_domain_dpow_seq(n, nleft, d.Alpha);
+      }
+      return new long[] { Append_domain(d.Key, n, d.Alpha) };
+    }
+
     /// <summary>
-    /// Appends one ACC per cone of d over order (the AFEs grouped cone by cone), records where
-    /// each AFE sits, and names the ACCs after the axes other than the cone axis.
+    /// Appends one ACC per cone of d over order (the AFEs grouped cone by cone) in the domains
+    /// doms (from Cone_domains), records where each AFE sits, and names the ACCs after the axes
+    /// other than the cone axis.
     /// </summary>
-    private void Append_accs(int cid, ConeDomain d, int[] order, string name)
+    private void Append_accs(int cid, ConeDomain d, int[] order, long[] doms, string name)
     {
       int n = d.Shape[d.Axisidx];
       int ncones = n == 0 ? 0 : order.Length / n;
@@ -290,8 +309,6 @@ namespace evnerel.fusion
       {
         if (d.Key == QConeKey.InPPowConeSeq || d.Key == QConeKey.InDPowConeSeq)
         {
-          int nleft = d.Alpha.Length / ncones;
-          long[] doms = d.Key == QConeKey.InPPowConeSeq ? Task_append_domain_ppow_seq(n, nleft, d.Alpha) : Task_append_domain_dpow_seq(n, nleft, d.Alpha);
           for (int c = 0; c < ncones; ++c)
           {
             long[] sub = new long[n];
@@ -300,7 +317,7 @@ namespace evnerel.fusion
           }
         }
         else
-          Task_append_accs(Append_domain(d.Key, n, d.Alpha), ncones, lorder, null);
+          Task_append_accs(doms[0], ncones, lorder, null);
       }
       long[] accs = new long[ncones];
       for (int c = 0; c < ncones; ++c)

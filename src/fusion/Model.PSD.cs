@@ -15,6 +15,9 @@ namespace evnerel.fusion
     private long[] psd_off = new long[16];
     // Length of the packed barx array of all barvars appended so far.
     private long psd_barxlen = 0;
+    // Per constraint block: the domain and the slack of a PSD constraint (null for other blocks).
+    private PSDDomain[] psdcon_dom = new PSDDomain[16];
+    private PSDVariable[] psdcon_slack = new PSDVariable[16];
 
     #region Semidefinite variables
     public virtual Variable Variable(PSDDomain dom) { return Variable("", null, dom); }
@@ -123,6 +126,7 @@ namespace evnerel.fusion
     /// </summary>
     public virtual Constraint Constraint(string name, Expression expr, PSDDomain dom)
     {
+      Check_model(expr);
       PSDDomain d = dom.Finalize_and_validate(expr.GetShape());
       int[] shape = d.Shape;
       long[] snidxs, sfull;
@@ -132,14 +136,38 @@ namespace evnerel.fusion
       // Computenidxs(shape, d0, d1) lists the entries whose index along d0 is at most the one
       // along d1, row-major: d0 = Conedim2, d1 = Conedim1 gives the lower triangle.
       int d0 = d.Conedim2, d1 = d.Conedim1;
+      int[] pos, mir;
+      Psd_entries(shape, d0, d1, out pos, out mir);
+      int nrow = pos.Length;
+      long[] sp = new long[nrow], slackidxs = new long[nrow];
+      for (int k = 0; k < nrow; ++k) { sp[k] = pos[k]; slackidxs[k] = sfull[pos[k]]; }
+
+      double[] zero = new double[nrow];
+      int conid; int[] rows;
+      Add_linear_rows("", Psd_rows(d, expr, slack), new int[] { nrow }, null, zero, zero, out conid, out rows);
+      if (name != null && name.Length > 0)
+        Task_format_con_names(rows, Name_format(name, shape.Length), shape, sp, d.Indexnames);
+      if (conid >= psdcon_dom.Length)
+      {
+        Array.Resize(ref psdcon_dom, Math.Max(conid + 1, psdcon_dom.Length * 2));
+        Array.Resize(ref psdcon_slack, psdcon_dom.Length);
+      }
+      psdcon_dom[conid] = d;
+      psdcon_slack[conid] = slack;
+      return Add_constraint(conid, new PSDConstraint(this, name, conid, shape, d0, d1, slackidxs, rows));
+    }
+
+    // The positions (row-major in shape) of the entries whose index along d0 is at most the one
+    // along d1, in Computenidxs's order, and of their mirror entries.
+    private static void Psd_entries(int[] shape, int d0, int d1, out int[] pos, out int[] mir)
+    {
       int a = Math.Min(d0, d1), b = Math.Max(d0, d1);
       int n = shape[a], pre = 1, mid = 1, post = 1;
       for (int i = 0; i < a; ++i) pre *= shape[i];
       for (int i = a + 1; i < b; ++i) mid *= shape[i];
       for (int i = b + 1; i < shape.Length; ++i) post *= shape[i];
       int nrow = pre * mid * post * n * (n + 1) / 2;
-      int[] pos = new int[nrow], mir = new int[nrow];
-      long[] sp = new long[nrow], slackidxs = new long[nrow];
+      pos = new int[nrow]; mir = new int[nrow];
       int k = 0;
       for (int i0 = 0; i0 < pre; ++i0)
         for (int i1 = 0; i1 < n; ++i1)
@@ -149,24 +177,51 @@ namespace evnerel.fusion
               {
                 pos[k] = (((i0 * n + i1) * mid + i2) * n + j1) * post + i4;
                 mir[k] = (((i0 * n + j1) * mid + i2) * n + i1) * post + i4;
-                sp[k] = pos[k];
-                slackidxs[k] = sfull[pos[k]];
                 ++k;
               }
+    }
 
+    // What the rows of a PSD constraint with domain d hold for expr: per lower-triangle entry the
+    // entry of expr (IsTrilPSD) or the mean of it and its mirror (IsSymPSD), minus the slack's
+    // entry when slack is given.
+    private static Expression Psd_rows(PSDDomain d, Expression expr, PSDVariable slack)
+    {
+      int[] pos, mir;
+      Psd_entries(d.Shape, d.Conedim2, d.Conedim1, out pos, out mir);
       Expression flat = Expr.Flatten(expr);
       Expression e = d.Key == PSDKey.IsTrilPSD ? flat.Pick(pos) : Expr.Mul(0.5, Expr.Add(flat.Pick(pos), flat.Pick(mir)));
-      double[] zero = new double[nrow];
-      int conid; int[] rows;
-      Add_linear_rows("", Expr.Sub(e, Expr.Flatten(slack).Pick(pos)), new int[] { nrow }, null, zero, zero, out conid, out rows);
-      if (name != null && name.Length > 0)
-        Task_format_con_names(rows, Name_format(name, shape.Length), shape, sp, d.Indexnames);
-      return Add_constraint(conid, new PSDConstraint(this, name, conid, shape, d0, d1, slackidxs, rows));
+      return slack == null ? e : Expr.Sub(e, Expr.Flatten(slack).Pick(pos));
+    }
+
+    /// <summary>
+    /// When rows are the native indexes of a whole PSD constraint (each row at its entry and at
+    /// the mirror entry), rows becomes the constraint's own rows and expr what a new PSD
+    /// constraint over expr writes into them, the slack included when withslack is set.
+    /// </summary>
+    partial void Psd_update_rows(ref int[] rows, ref Expression expr, bool withslack)
+    {
+      for (int c = 0; c < psdcon_dom.Length && rows.Length > 0; ++c)
+      {
+        if (psdcon_dom[c] == null || Set.Size(psdcon_dom[c].Shape) != rows.Length) continue;
+        int[] crows = new int[con_blocks.Blocksize(c)];
+        con_blocks.Get(c, crows, 0);
+        if (crows.Length == 0 || crows[0] != rows[0]) continue;
+        rows = crows;
+        expr = Psd_rows(psdcon_dom[c], expr, withslack ? psdcon_slack[c] : null);
+        return;
+      }
+    }
+
+    partial void Remove_constraint_extension(int conid)
+    {
+      if (conid < psdcon_dom.Length) { psdcon_dom[conid] = null; psdcon_slack[conid] = null; }
     }
     #endregion
 
     #region Semidefinite terms
     partial void Clone_psd(Model m);
+    partial void Psd_update_rows(ref int[] rows, ref Expression expr, bool withslack);
+    partial void Remove_psd_variable(int varid);
     partial void Set_barvar_values(SolutionStruct old, SolutionStruct sol, long[] nidxs, double[] values);
     partial void Put_row_psd_terms(int[] rows, List<long> elm, List<long> nidx, List<double> cof);
     partial void Put_objective_psd_terms(List<long> nidx, List<double> cof);
@@ -181,6 +236,21 @@ namespace evnerel.fusion
       psd_col = Tools.Arraycopy(m.psd_col);
       psd_off = Tools.Arraycopy(m.psd_off);
       psd_barxlen = m.psd_barxlen;
+      psdcon_dom = (PSDDomain[])m.psdcon_dom.Clone();
+      psdcon_slack = new PSDVariable[m.psdcon_slack.Length];
+      for (int i = 0; i < psdcon_slack.Length; ++i)
+        psdcon_slack[i] = m.psdcon_slack[i] == null ? null : (PSDVariable)m.psdcon_slack[i].Clone(this);
+    }
+
+    // A removed PSD variable's barvars lose every term in rows, AFEs and the objective.
+    partial void Remove_psd_variable(int varid)
+    {
+      if (!(vars[varid] is PSDVariable)) return;
+      long[] nidxs = new long[vars[varid].NumInst()];
+      vars[varid].Inst(0, nidxs);
+      var bars = new SortedSet<int>();
+      foreach (long j in nidxs) if (j < 0) bars.Add(psd_bar[-(j + 1)]);
+      Task_get().emptybarvartermlist(new List<int>(bars).ToArray());
     }
 
     // Value of barvar element -(nidx+1) in the packed barx (or bars) array.

@@ -245,6 +245,8 @@ namespace evnerel.fusion
     /// </summary>
     public virtual Disjunction Disjunction(string name, Term[] terms)
     {
+      foreach (Term t in terms)
+        foreach (Expression e in t.Exprs) Check_model(e);
       long[] termsizes = new long[terms.Length];
       var doms = new List<long>();
       var afeidxs = new List<long>();

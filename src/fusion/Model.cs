@@ -806,8 +806,8 @@ Parameter Clone(Model m);
     }
 
     /// <summary>
-    /// Frees the block's columns: they lose their bounds, integrality, objective and row
-    /// coefficients and may be handed out again.
+    /// Frees the block's columns: they lose their bounds, integrality, objective, row and AFE
+    /// coefficients and may be handed out again. A PSD variable's barvars lose all their terms.
     /// </summary>
     protected internal virtual void RemoveVariableBlock(long varid)
     {
@@ -815,9 +815,11 @@ Parameter Clone(Model m);
       if (id < 0 || id >= vars.Length || vars[id] == null)
         throw new DeletionError("Variable has already been removed");
       Remove_variable_extension(id);
+      Remove_psd_variable(id);
       int[] cols = new int[var_block_map.Blocksize(id)];
       var_block_map.Get(id, cols, 0);
       Task_clearacollist(cols);
+      Task_get().emptyafefcollist(cols);
       Task_putclist(cols, new double[cols.Length]);
       Task_var_putboundlist_fr(cols);
       Task_var_putcontlist(cols);
@@ -836,6 +838,7 @@ Parameter Clone(Model m);
 
     public virtual Constraint Constraint(string name, Expression expr, LinearDomain dom)
     {
+      Check_model(expr);
       LinearDomain d = dom.Finalize_and_validate(expr.GetShape());
       double[] bl, bu;
       Domain_bounds(d, (int)Set.Size(d.Shape), out bl, out bu);
@@ -846,6 +849,7 @@ Parameter Clone(Model m);
 
     public virtual Constraint Constraint(string name, Expression expr, RangeDomain dom)
     {
+      Check_model(expr);
       RangeDomain d = dom.Finalize_and_validate(expr.GetShape());
       double[] bl, bu;
       Domain_bounds(d, (int)Set.Size(d.Shape), out bl, out bu);
@@ -924,13 +928,25 @@ Parameter Clone(Model m);
       cons[conid] = null;
     }
 
+    // A removed constraint's rows or AFEs may belong to another constraint by now: c must still be
+    // the constraint of block conid (negative for a conic block).
+    protected internal virtual void Check_constraint(int conid, ModelConstraint c)
+    {
+      ModelConstraint[] a = conid < 0 ? acons : cons;
+      int id = conid < 0 ? -(conid + 1) : conid;
+      if (id >= a.Length || a[id] != c)
+        throw new DeletionError("Constraint has been removed");
+    }
+
     /// <summary>
     /// Replaces the rows' expressions with expr.
     /// </summary>
     protected internal virtual void Update(int[] nativeidxs, Expression expr)
     {
+      Check_model(expr);
       Check_updatable(nativeidxs);
       if (nativeidxs.Length > 0 && nativeidxs[0] < 0) { Update_conic(nativeidxs, expr, null); return; }
+      Psd_update_rows(ref nativeidxs, ref expr, true);
       Put_rows(nativeidxs, expr);
     }
 
@@ -940,8 +956,10 @@ Parameter Clone(Model m);
     /// </summary>
     protected internal virtual void Update(int[] nativeidxs, Expression expr, int[] offs)
     {
+      Check_model(expr);
       Check_updatable(nativeidxs);
       if (nativeidxs.Length > 0 && nativeidxs[0] < 0) { Update_conic(nativeidxs, expr, offs); return; }
+      Psd_update_rows(ref nativeidxs, ref expr, false);
       int[] si, sj; double[] sv;
       double[] cons = Partial_update(nativeidxs, expr, offs, out si, out sj, out sv);
       Task_putaijlist(si, sj, sv, si.Length);
@@ -992,6 +1010,7 @@ Parameter Clone(Model m);
     public virtual void Objective(string name, ObjectiveSense sense, double c) { Objective(name, sense, Expr.ConstTerm(c)); }
     public virtual void Objective(string name, ObjectiveSense sense, Expression expr)
     {
+      Check_model(expr);
       if (expr.GetSize() != 1)
         throw new DimensionError("Objective expression must be a scalar");
       Eval_expr(expr);
@@ -1006,6 +1025,9 @@ Parameter Clone(Model m);
       Task_putobjectivename(name);
     }
     #endregion
+
+    // Refuses an expression of another model, as the expression classes refuse mixing models.
+    private void Check_model(Expression expr) { BaseExpression.ModelFrom(this, expr); }
 
     // Writes what the task must hold before it is solved or written.
     private void Flush() { Flush_parameters(); }
