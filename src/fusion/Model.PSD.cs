@@ -196,18 +196,34 @@ namespace evnerel.fusion
     /// <summary>
     /// When rows are the native indexes of a whole PSD constraint (each row at its entry and at
     /// the mirror entry), rows becomes the constraint's own rows and expr what a new PSD
-    /// constraint over expr writes into them, the slack included when withslack is set.
+    /// constraint over expr writes into them, the slack included when withslack is set. When
+    /// rows are some of a PSD constraint's rows and withslack is set, expr becomes each row's
+    /// element of expr minus the slack entry of that row.
     /// </summary>
     partial void Psd_update_rows(ref int[] rows, ref Expression expr, bool withslack)
     {
       for (int c = 0; c < psdcon_dom.Length && rows.Length > 0; ++c)
       {
-        if (psdcon_dom[c] == null || Set.Size(psdcon_dom[c].Shape) != rows.Length) continue;
+        if (psdcon_dom[c] == null) continue;
         int[] crows = new int[con_blocks.Blocksize(c)];
         con_blocks.Get(c, crows, 0);
-        if (crows.Length == 0 || crows[0] != rows[0]) continue;
-        rows = crows;
-        expr = Psd_rows(psdcon_dom[c], expr, withslack ? psdcon_slack[c] : null);
+        if (Set.Size(psdcon_dom[c].Shape) == rows.Length && crows.Length > 0 && crows[0] == rows[0])
+        {
+          rows = crows;
+          expr = Psd_rows(psdcon_dom[c], expr, withslack ? psdcon_slack[c] : null);
+          return;
+        }
+        if (!withslack || Array.IndexOf(crows, rows[0]) < 0) continue;
+        // Row crows[k] holds the slack entry at position pos[k].
+        int[] pos, mir, pick = new int[rows.Length];
+        Psd_entries(psdcon_dom[c].Shape, psdcon_dom[c].Conedim2, psdcon_dom[c].Conedim1, out pos, out mir);
+        for (int i = 0; i < rows.Length; ++i)
+        {
+          int k = Array.IndexOf(crows, rows[i]);
+          if (k < 0) return;
+          pick[i] = pos[k];
+        }
+        expr = Expr.Sub(Expr.Flatten(expr), Expr.Flatten(psdcon_slack[c]).Pick(pick));
         return;
       }
     }

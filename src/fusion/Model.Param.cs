@@ -13,6 +13,7 @@ namespace evnerel.fusion
     partial void Flush_parameters();
     partial void Check_updatable(int[] nativeidxs);
     partial void Remove_constraint_extension(int conid);
+    partial void Remove_parameter_columns(int[] cols);
 
     // Parameter values by parameter index; par_dirty is set when a value changes after the
     // parameterized rows were last put into the task.
@@ -214,6 +215,40 @@ namespace evnerel.fusion
       {
         if (subj[k] > 0) { ri.Add(subi[k]); rj.Add(subj[k] - 1); rv.Add(val[k]); }
         else if (subj[k] == 0) { ci.Add(subi[k]); cv.Add(val[k]); }
+      }
+    }
+
+    /// <summary>
+    /// Drops the parameter code entries of the given task columns from the linear rows, AFE rows
+    /// and objective, so that a column handed out again gets no coefficient from them. The other
+    /// entries of a row move down over the dropped ones, keeping their order.
+    /// </summary>
+    partial void Remove_parameter_columns(int[] cols)
+    {
+      var removed = new HashSet<long>();
+      foreach (int j in cols) removed.Add(j + 1L);
+      foreach (RowBlockManager b in new RowBlockManager[] { con_blocks, acon_afes, obj_code })
+      {
+        if (b == null || b.Row_param_ptrb == null) continue;
+        for (int i = 0; i < b.Row_param_ptrb.Length; ++i)
+        {
+          int w = b.Row_param_ptrb[i], cr = b.Row_code_ptr[i], cw = cr;
+          for (int j = b.Row_param_ptrb[i]; j < b.Row_param_ptre[i]; ++j)
+          {
+            int size = b.Param_code_sizes[j];
+            if (removed.Contains(b.Param_varidx[j])) { b.Code_used -= size; --b.Varidx_used; }
+            else
+            {
+              Array.Copy(b.Code, cr, b.Code, cw, size);
+              Array.Copy(b.Cconst, cr, b.Cconst, cw, size);
+              b.Param_code_sizes[w] = size;
+              b.Param_varidx[w++] = b.Param_varidx[j];
+              cw += size;
+            }
+            cr += size;
+          }
+          b.Row_param_ptre[i] = w;
+        }
       }
     }
 

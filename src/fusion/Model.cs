@@ -816,7 +816,7 @@ Parameter Clone(Model m);
 
     /// <summary>
     /// Frees the block's columns: they lose their bounds, integrality, objective, row and AFE
-    /// coefficients and may be handed out again. A PSD variable's barvars lose all their terms.
+    /// coefficients and parameter code, and may be handed out again. A PSD variable's barvars lose all their terms.
     /// </summary>
     protected internal virtual void RemoveVariableBlock(long varid)
     {
@@ -827,6 +827,7 @@ Parameter Clone(Model m);
       Remove_psd_variable(id);
       int[] cols = new int[var_block_map.Blocksize(id)];
       var_block_map.Get(id, cols, 0);
+      Remove_parameter_columns(cols);
       Task_clearacollist(cols);
       Task_get().emptyafefcollist(cols);
       Task_putclist(cols, new double[cols.Length]);
