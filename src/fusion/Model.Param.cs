@@ -218,38 +218,14 @@ namespace evnerel.fusion
       }
     }
 
-    /// <summary>
-    /// Drops the parameter code entries of the given task columns from the linear rows, AFE rows
-    /// and objective, so that a column handed out again gets no coefficient from them. The other
-    /// entries of a row move down over the dropped ones, keeping their order.
-    /// </summary>
+    // A removed variable's columns leave the parameter code of the linear rows, AFE rows and
+    // objective, so that a column handed out again gets no coefficient from them.
     partial void Remove_parameter_columns(int[] cols)
     {
       var removed = new HashSet<long>();
       foreach (int j in cols) removed.Add(j + 1L);
       foreach (RowBlockManager b in new RowBlockManager[] { con_blocks, acon_afes, obj_code })
-      {
-        if (b == null || b.Row_param_ptrb == null) continue;
-        for (int i = 0; i < b.Row_param_ptrb.Length; ++i)
-        {
-          int w = b.Row_param_ptrb[i], cr = b.Row_code_ptr[i], cw = cr;
-          for (int j = b.Row_param_ptrb[i]; j < b.Row_param_ptre[i]; ++j)
-          {
-            int size = b.Param_code_sizes[j];
-            if (removed.Contains(b.Param_varidx[j])) { b.Code_used -= size; --b.Varidx_used; }
-            else
-            {
-              Array.Copy(b.Code, cr, b.Code, cw, size);
-              Array.Copy(b.Cconst, cr, b.Cconst, cw, size);
-              b.Param_code_sizes[w] = size;
-              b.Param_varidx[w++] = b.Param_varidx[j];
-              cw += size;
-            }
-            cr += size;
-          }
-          b.Row_param_ptre[i] = w;
-        }
-      }
+        if (b != null) b.Remove_columns(removed);
     }
 
     // Parameterized rows (linear rows, or AFE rows -(afe+1)) cannot be updated.

@@ -816,7 +816,8 @@ Parameter Clone(Model m);
 
     /// <summary>
     /// Frees the block's columns: they lose their bounds, integrality, objective, row and AFE
-    /// coefficients and parameter code, and may be handed out again. A PSD variable's barvars lose all their terms.
+    /// coefficients and parameter code, and may be handed out again. A PSD variable's barvars
+    /// lose all their terms.
     /// </summary>
     protected internal virtual void RemoveVariableBlock(long varid)
     {

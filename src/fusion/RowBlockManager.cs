@@ -1,6 +1,7 @@
 using evnerel.fusion;
 using evnerel.fusion.Utils;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace evnerel.fusion
@@ -407,6 +408,35 @@ namespace evnerel.fusion
                     Row_param_ptrb[nativeidxs[i]] = 0;
                     Row_param_ptre[nativeidxs[i]] = 0;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Delete the code entries of the given columns from every row. The other entries of a row
+        /// move down over the deleted ones, keeping their order.
+        /// <param name="nidxs">The native indexes of the columns</param>
+        /// </summary>
+        public virtual void Remove_columns(ISet<long> nidxs)
+        {
+            if (Row_param_ptrb == null) return;
+            for (int i = 0, len = Row_param_ptrb.Length; i < len; ++i)
+            {
+                int w = Row_param_ptrb[i], cr = Row_code_ptr[i], cw = cr;
+                for (int j = Row_param_ptrb[i], lenj = Row_param_ptre[i]; j < lenj; ++j)
+                {
+                    int size = Param_code_sizes[j];
+                    if (nidxs.Contains(Param_varidx[j])) { Code_used -= size; --Varidx_used; }
+                    else
+                    {
+                        Tools.Arraycopy(Code, cr, Code, cw, size);
+                        Tools.Arraycopy(Cconst, cr, Cconst, cw, size);
+                        Param_code_sizes[w] = size;
+                        Param_varidx[w++] = Param_varidx[j];
+                        cw += size;
+                    }
+                    cr += size;
+                }
+                Row_param_ptre[i] = w;
             }
         }
 
