@@ -272,7 +272,7 @@ namespace evnerel
                             new_Subi[new_nnz] = Subi[cur_iter]; new_Subj[new_nnz] = Subj[cur_iter]; new_Cof[new_nnz] = Cof[cur_iter];
                             // Adds all matching buffered copies of the same cell into one
                             // coefficient, so duplicates in the buffer merge as well.
-                            for (; cur_iter < Subi.Length && buff_iter < Buffer_subi.Length && Subi[cur_iter] == Buffer_subi[buff_iter] && Subj[cur_iter] == Buffer_subj[buff_iter]; ++buff_iter)
+                            for (; cur_iter < Subi.Length && buff_iter < Nunordered && Subi[cur_iter] == Buffer_subi[buff_iter] && Subj[cur_iter] == Buffer_subj[buff_iter]; ++buff_iter)
                                 new_Cof[new_nnz] += Buffer_cof[buff_iter];
 
                             ressubi[resptrb_j] = new_Subi[new_nnz];
