@@ -748,11 +748,13 @@ namespace evnerel
             }
 
             /// <summary>
-            /// Only the leading dimensions of the stored shape are compared; a shp longer than
-            /// Shape goes past its end, and a shorter one matches on its prefix.
+            /// A scalable domain accepts any shape; otherwise both rank and every dimension of
+            /// the stored shape must match.
             /// </summary>
             protected internal virtual bool Match_shape(int[] shp)
             {
+                if (!(Scalable) && Shape.Length != shp.Length)
+                    return false;
                 if (!(Scalable))
                     for (int i = 0, end = shp.Length; i < end; ++i)
                         if (shp[i] != Shape[i])
