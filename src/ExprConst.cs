@@ -42,9 +42,12 @@ namespace evnerel
                     if (!(Bfix[i] <= 0.0) || !(Bfix[i] >= 0.0)) ++nzc;
 
                 int nelem = Bfix.Length;
-                // Sparsity is written out only when it lists fewer positions than the shape holds;
-                // a full list is treated as dense.
+                // Sparsity is written out unless it lists every position of the shape in natural order;
+                // such a full list is treated as dense.
                 bool spa = Sparsity != null && Sparsity.Length < Set.Size(shape);
+                if (!spa && Sparsity != null)
+                    for (int i = 0, _i_ub = Sparsity.Length; i < _i_ub && !spa; ++i)
+                        spa = Sparsity[i] != i;
 
                 rs.Alloc_expr(nd, nelem, nzc, spa, 0);
                 int shape_base = rs.Shape_base;
