@@ -346,8 +346,8 @@ namespace evnerel
                                         ints[nodeop + nnode] = OP_EMPTY;
 
                                         ints[argptr + nnode + 1] = ints[argptr + nnode];
-                                        ints[stack + nstack] = nnode;
-                                        nstack += 1; nnode += 1;
+                                        // A sum of one term is the term itself, so it stays on the stack.
+                                        nnode += 1;
                                         continue;
                                     }
                                     else
