@@ -53,8 +53,9 @@ namespace evnerel
                 {
                     if (Sparsity == null)
                     {
-                        for (int i = 0, n = Nativeidxs.Length; i < n; ++i)
-                            M.Varname(Nativeidxs[i], (Name.Length == 0 ? "" : new evnerel.fusion.Utils.StringBuffer().A(Name).A("[").A(i / Dim).A(",").A(i % Dim).A("]").ToString()));
+                        for (int i = 0, k = 0; i < Dim; ++i)
+                            for (int j = i; j < Dim; ++j, ++k)
+                                M.Varname(Nativeidxs[k], (Name.Length == 0 ? "" : new evnerel.fusion.Utils.StringBuffer().A(Name).A("[").A(i).A(",").A(j).A("]").ToString()));
                     }
                     else
                     {
