@@ -76,7 +76,7 @@ namespace evnerel.fusion
     /// </summary>
     private BoundInterfaceVariable From_(Variable v)
     {
-      int[] shape = GetShape();
+      int[] shape = v.GetShape();
       int numinst1 = v.NumInst();
       var nativeidxs1 = new long[numinst1];
       long[] sparsity1 = null;
@@ -89,7 +89,7 @@ namespace evnerel.fusion
         sparsity1 = new long[numinst1];
         v.Inst(0, sparsity1, 0, nativeidxs1);
       }
-      // Uses this variable's shape, not the shape of v.
+      // Uses the shape of v.
       return new BoundInterfaceVariable(v.GetModel(), shape, sparsity1, nativeidxs1,Islower); 
     }
   }
