@@ -175,7 +175,7 @@ public class CommonTools
     }
 
     // Build prefix sums
-    for (int i = 1; i < dimi; i++)
+    for (int i = 1; i <= dimi; i++)
       counti[i + 1] += counti[i];
     for (int j = 1; j < dimj; j++)
       countj[j + 1] += countj[j];
@@ -184,15 +184,15 @@ public class CommonTools
     long[] tsubj = new long[nelm];
     double[] tval = new double[nelm];
     for (int i = 0, I = dimi; i < I; i++)
-      for (long k = counti[i], K = counti[i + 1]; k < K; k++)
+      for (long k = counti[i + 1], K = counti[i + 2]; k < K; k++)
       {
         // The input is read in row order through counti, so subi must already be sorted by row for
         // k to walk the entries of row i.
-        int j = subj[(int)k]; long p = countj[j];
+        int j = subj[(int)k]; long p = countj[j + 1];
         tsubi[(int)p] = i;
         tsubj[(int)p] = j;
         tval[(int)p] = val[(int)k];
-        countj[j] = p + 1;
+        countj[j + 1] = p + 1;
       }
 
     // The output arrays are written with i and j swapped, so the result is the transpose sorted by
@@ -220,7 +220,7 @@ public class CommonTools
     }
 
     // Build prefix sums
-    for (int i = 1; i < dimi; i++)
+    for (int i = 1; i <= dimi; i++)
       counti[i + 1] += counti[i];
     for (int j = 1; j < dimj; j++)
       countj[j + 1] += countj[j];
@@ -229,13 +229,13 @@ public class CommonTools
     int[] tsubj = new int[nelm];
     double[] tval = new double[nelm];
     for (int i = 0; i < dimi; ++i)
-      for (long k = counti[i], K = counti[i + 1]; k < K; ++k)
+      for (long k = counti[i + 1], K = counti[i + 2]; k < K; ++k)
       {
-        int j = subj[(int)k]; long p = countj[j];
+        int j = subj[(int)k]; long p = countj[j + 1];
         tsubi[(int)p] = i;
         tsubj[(int)p] = j;
         tval[(int)p] = val[(int)k];
-        countj[j] = p + 1;
+        countj[j + 1] = p + 1;
       }
 
 
