@@ -165,15 +165,15 @@ namespace evnerel.fusion
 
                       ikey[0]++;
                       //at least 2 dims
-                      nidx[0]=nidx[0]+strides[ndim-1];
 
                       // Odometer carry: each level that reached its size resets and bumps the
                       // next, and q ends at the first level that did not wrap.
-                      for (q=0; ((q < ndim-1) && ( ikey[q] == nsize[q] )); ++q)
+                      for (q=0; ((q < ndim-1) && ( ikey[q] == nsize[ndim-1-q] )); ++q)
                       {
                         ikey[q] = 0;
                         ikey[q+1]++;
                       }
+                      nidx[q]=nidx[q]+strides[ndim-q-1];
                       for (int j = 0; j < q; ++j)
                         nidx[j] = nidx[q];
                     } // for        
@@ -248,8 +248,7 @@ namespace evnerel.fusion
                       ikey[0]++;
                       //at least 2 dims
                       int q1=0; 
-                      // Here the carry compares ikey[q1] against nsize in reverse order, unlike
-                      // Set_values, so both methods agree only when they are used consistently.
+                      // ikey[q1] counts the dimension ndim-1-q1, as in Set_values.
                       for (q1=0; ((q1 < ndim-1) && ( ikey[q1] == nsize[ndim-1-q1] )); ++q1)
                       {
                         ikey[q1] = 0;
