@@ -322,9 +322,9 @@ namespace evnerel.fusion
                     throw new DomainError("Invalid range specified");
             }
 
-            // The shape must hold exactly as many elements as there are bounds; with a sparsity
-            // pattern this compares the full shape size against the stored count.
-            if (dims != null && Dimsize(dims) != lb.Length)
+            // Without a sparsity pattern the shape must hold exactly as many elements as there are
+            // bounds; with one, the stored count was already checked against the pattern rows.
+            if (sp == null && dims != null && Dimsize(dims) != lb.Length)
                 throw new LengthError("Mismatching dimensions.");
 
             return new RangeDomain(scal, lb, ub, dims).Sparse(sp);
