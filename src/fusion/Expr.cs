@@ -1384,7 +1384,7 @@ namespace evnerel.fusion
       double[] o_cof = new double[a.Length * esubj.Length];
       double[] o_bfix = (ebfix != null) ? new double[numelm] : null;
       long[] o_inst = new long[numelm];
-      int lenh = (int)o_ptrb[o_ptrb.Length-1];
+      int lenh = (int)eptrb[eptrb.Length-1];
       
       if (!transpose) {
         long j = 0;
@@ -1427,7 +1427,7 @@ namespace evnerel.fusion
           for (int i = 0, i_max = einst.Length; i < i_max; ++i)
           {
             long colsize = eptrb[i+1]-eptrb[i];
-            o_inst[(int)j] = einst[i] * dim + sub[c];
+            o_inst[(int)j] = sub[c] * edim + einst[i];
             o_ptrb[(int)j + 1] = o_ptrb[(int)j] + colsize;
             ++j;
           }
