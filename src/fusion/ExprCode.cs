@@ -8,13 +8,13 @@ namespace evnerel.fusion
     public class ExprCode
     {
         /// <summary>
-        /// Adds const_base to the argument of every CONST atom among the first num ints, shifting
+        /// Adds const_base to the argument of every CONST atom among the num ints from from_offset, shifting
         /// constant indices after constant tables are concatenated. For example, CONST 3 with
         /// const_base 10 becomes CONST 13.
         /// </summary>
         public static void Inplace_relocate(int[] code, int from_offset, int num, int const_base)
         {
-            for (int i = 0, len = num, atom_size = 2; i < len; i += atom_size)
+            for (int i = from_offset, len = from_offset + num, atom_size = 2; i < len; i += atom_size)
             {
                 if (code[i] == 2)
                 {
@@ -92,9 +92,9 @@ namespace evnerel.fusion
                     }
                     else if (code[@base] == 2)
                     {
-                        // The constant for a CONST atom is looked up by atom index, base/2, not by
-                        // the argument. consts must therefore be aligned one entry per atom.
-                        xbuf[xoffset + xcnt] = consts[@base / 2];
+                        // The constant for a CONST atom is looked up by the atom's argument, the
+                        // index into consts.
+                        xbuf[xoffset + xcnt] = consts[code[@base + 1]];
                         ++xcnt;
                     }
                     else if (code[@base] == 3)
