@@ -58,7 +58,7 @@ namespace evnerel.fusion
         { }
 
         public ExprCrossDot(int mdim0_, int mdim1_, int[] msubi_, int[] msubj_, double[] mval_, Expression expr_)
-            : this(mdim0_, mdim1_, msubi_, msubj_, mval_, expr_, 1)
+            : this(mdim0_, mdim1_, msubi_, msubj_, mval_, expr_, Validate(mdim0_, mdim1_, msubi_, msubj_, mval_, expr_))
         { }
 
         override public void Eval(WorkStack rs, WorkStack ws, WorkStack xs, bool cache_eval)
