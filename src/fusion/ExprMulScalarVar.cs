@@ -72,7 +72,7 @@ namespace evnerel.fusion {
         nnz = nvar;
         // The output is dense only when M lists every one of its Mdimi*Mdimj entries. Sorted data
         // then places entry r at position r.
-        bool sp = (nvar < Mdimi * Mdimj);
+        bool sp = (nvar < (long)Mdimi * Mdimj);
 
         rs.Alloc_expr(2, nelem, nnz, sp);
         int rptr = rs.Ptr_base;
@@ -90,7 +90,7 @@ namespace evnerel.fusion {
         for (int i = 0, _end = nnz; i < _end; ++i) F64[(int)(rcof + i)] = Mcof[i];
         for (int i = 0, _end = nnz; i < _end; ++i) I64[(int)(rsubj + i)] = v0;
         if (sp) for (int i = 0, _end = nvar; i < _end; ++i)
-            I64[(int)(rsp + i)] = (long)(Msubi[i] * Mdimj + Msubj[i]);
+            I64[(int)(rsp + i)] = (long)Msubi[i] * Mdimj + Msubj[i];
         // Each element holds exactly one term, so element i covers terms i to i+1.
         for (int i = 0, _end = nvar + 1; i < _end; ++i) I32[(int)(rptr) + i] = i;
       }
