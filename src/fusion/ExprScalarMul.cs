@@ -122,7 +122,7 @@ namespace evnerel.fusion
                     // The linear sparsity index is row-major over {Mdim0, Mdim1}. Entry (1,2) with
                     // Mdim1 = 3 gives 5. The output sparsity order is right only because Validate
                     // requires sorted triplets.
-                    I64_[sp_b + i] = Msubi[i] * Mdim1 + Msubj[i];
+                    I64_[sp_b + i] = (long)Msubi[i] * Mdim1 + Msubj[i];
                     I32_[ptr_b + i + 1] = q;
                 }
             }
@@ -139,7 +139,7 @@ namespace evnerel.fusion
                         q += 1;
                     }
 
-                    I64_[sp_b + i] = Msubi[i] * Mdim1 + Msubj[i];
+                    I64_[sp_b + i] = (long)Msubi[i] * Mdim1 + Msubj[i];
                     I32_[ptr_b + i + 1] = q;
                 }
             }
