@@ -160,7 +160,7 @@ namespace evnerel.fusion
 
         Iri[(int)(optr + 0)] = 0;
         for (int i = 0, _end = opnelem; i < _end; ++i)
-        { Iri[(int)(optr + i + 1)] = (int)(chunksize * (i + 1)); }
+        { Iri[(int)(optr + i + 1)] = Iop[(int)(rp + chunksize * (i + 1))]; }
       }
     }
 
