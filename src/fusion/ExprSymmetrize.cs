@@ -70,12 +70,16 @@ namespace evnerel.fusion
       long [] ws_I64 = ws.I64;
       double [] ws_F64 = ws.F64;
 
+      int pre_dim = 1, mid_dim = 1;
       for (int k = 0; k < nd; ++ k)
       {
 	int dk = ws_I32[shape_base+k];
 	if (dk > max_dim)
 	  max_dim = dk;
+	if (k < Dim0) pre_dim *= dk;
+	else if (k > Dim0 && k < Dim1) mid_dim *= dk;
       }
+      max_dim = Math.Max(max_dim, Math.Max(pre_dim, mid_dim));
 
       int temp1 = xs.Alloci32(nelem);
       int temp2 = xs.Alloci32(nelem);
