@@ -46,8 +46,8 @@ public class LinkedBlocks
   {
     // Get first index in block
     int first = Bfirst[bkey];
-    // Add block to free list (an empty block holds no indices)
-    if (Bsize[bkey] > 0) Ints.Free(first,Bsize[bkey]);
+    // Add block to free list
+    Ints.Free(first,Bsize[bkey]);
     
     // Marks the key as unused; Blocksize on a freed key returns -1.
     Bsize[bkey] = -1;

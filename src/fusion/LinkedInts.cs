@@ -63,6 +63,8 @@ public class LinkedInts
   /* <Additional methods> */
   public virtual void Free(int i, int num)
   {
+    if (num <= 0)
+      return;
     int first = i;
     int last  = first;
     // The block is walked through Next from its first index, so i must be the head of a block
