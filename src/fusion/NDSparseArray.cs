@@ -107,7 +107,7 @@ namespace evnerel.fusion
    // copies.
    if (sorted__17) 
    {
-    int nUniq__1 = 1;
+    int nUniq__1 = inst__1 . Length > 0 ? 1 : 0;
     {
      int __tmpvar__13;
      int __tmpvar__14;
@@ -133,7 +133,6 @@ namespace evnerel.fusion
      Inst = new long[nUniq__1];
      Inst[ 0 ] = inst__1[ 0 ];
      Cof = new double[nUniq__1];
-     // Assumes at least one entry; empty input would fail here.
      Cof[ 0 ] = cof_[ 0 ];
      int nuse__1 = 0;
      {
@@ -253,7 +252,7 @@ namespace evnerel.fusion
    }
    if (sorted__18) 
    {
-    int nUniq__3 = 1;
+    int nUniq__3 = inst_ . Length > 0 ? 1 : 0;
     {
      int __tmpvar__27;
      int __tmpvar__28;
