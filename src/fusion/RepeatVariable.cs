@@ -66,7 +66,7 @@ namespace evnerel.fusion
                   if (Dim == 0)
                     {return X.ElementDesc(index % Xsize,sb);}
                   else if (Dim >= X.GetShape().Nd)
-                    {return X.ElementDesc(index / Xsize,sb);}
+                    {return X.ElementDesc(index / Count,sb);}
                     
 
                   // ds is one copy of the repeated slab. Example: X (2,3) repeated 2 times on dim
@@ -84,7 +84,7 @@ namespace evnerel.fusion
                   if (Dim == 0)
                     {X.ElementName(index % Xsize,sb);return;}
                   else if (Dim >= X.GetShape().Nd)
-                    {X.ElementName(index / Xsize,sb);return;}
+                    {X.ElementName(index / Count,sb);return;}
                     
 
                   long ds = X.GetShape().Dim(Dim)*D2;
@@ -136,7 +136,7 @@ namespace evnerel.fusion
                   for (int i = start_dim, lim=nsize.Length; i < lim;++i) { nidx0[q]=start; q++; }
 
                   long[] nidx=nidx0;
-                  int[] tkey = Shape_p.Idxtokey(start); 
+                  int[] tkey = new int[nsize.Length];
 
                   double[] vals = new double[len];
                   long[] idxs = new long[len];
@@ -145,22 +145,18 @@ namespace evnerel.fusion
                     {
                       vals[i] = val[i+offset];
                       
-                      long id1 = nidx[0] % D2;
-                      long id2 = nidx[0] / D2 % Xdims[Dim];
-                      long id3 = nidx[0] / (D1*D2);
-                      // Computes an index into X from D2, Xdims[Dim] and D1*D2; the result is then
-                      // mapped again by the index-list overload.
-                      idxs[i] = (id1*D2+id2)*Xdims[Dim]+id3;
+                      // Keeps the index of the repeated shape; the index-list overload maps it to X.
+                      idxs[i] = nidx[0];
 
                       tkey[0]++;
                       //at least 2 dims
-                      nidx[0]=nidx[0]+strides[ndim-1];
 
-                      for (q=0; ((q < ndim-1) && ( tkey[q] == nsize[q] )); ++q)
+                      for (q=0; ((q < ndim-1) && ( tkey[q] == nsize[ndim-1-q] )); ++q)
                       {
                         tkey[q] = 0;
                         tkey[q+1]++;
                       }
+                      nidx[q]=nidx[q]+strides[ndim-q-1];
                       for (int j = 0; j < q; ++j)
                         nidx[j] = nidx[q];
                     }// for         
@@ -237,26 +233,23 @@ namespace evnerel.fusion
                   for (int i = start_dim, lim=nsize.Length; i < lim;++i) { nidx0[q]=start; q++; }
 
                   long[] nidx=nidx0;
-                  int[] tkey = Shape_p.Idxtokey(start); 
+                  int[] tkey = new int[nsize.Length];
 
                   long[] idxs = new long[len];
 
                   for (int i = 0, lim=len; i < lim; ++i)
                     {
-                      long id1 = nidx[0] % D2;
-                      long id2 = nidx[0] / D2 % Xdims[Dim];
-                      long id3 = nidx[0] / (D1*D2);
-                      idxs[i] = (id1*D2+id2)*Xdims[Dim]+id3;
+                      idxs[i] = nidx[0];
 
                       tkey[0]++;
                       //at least 2 dims
-                      nidx[0]=nidx[0]+strides[ndim-1];
 
-                      for (q=0; ((q < ndim-1) && ( tkey[q] == nsize[q] )); ++q)
+                      for (q=0; ((q < ndim-1) && ( tkey[q] == nsize[ndim-1-q] )); ++q)
                       {
                         tkey[q] = 0;
                         tkey[q+1]++;
                       }
+                      nidx[q]=nidx[q]+strides[ndim-q-1];
                       for (int j = 0; j < q; ++j)
                         nidx[j] = nidx[q];
                     }// for         
