@@ -559,7 +559,11 @@ namespace evnerel.fusion
                 for (int i = 0; i < len; ++i)
                 {
                     int idx = nativeidxs[i];
-                    Code_used -= (Row_param_ptre[idx] - Row_param_ptrb[idx]);
+                    for (int j = Row_param_ptrb[idx], lenj = Row_param_ptre[idx]; j < lenj; ++j)
+                    {
+                        Code_used -= Param_code_sizes[j];
+                    }
+                    Varidx_used -= (Row_param_ptre[idx] - Row_param_ptrb[idx]);
                     Row_param_ptre[idx] = 0;
                     Row_param_ptrb[idx] = 0;
                 }
