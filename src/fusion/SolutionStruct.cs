@@ -52,8 +52,7 @@ public class SolutionStruct
     Accy = null;
     Accptr = null;
 
-    // A count of zero leaves the matching arrays null. Resize later dereferences them, so it can
-    // fail on a structure built with zero counts.
+    // A count of zero leaves the matching arrays null; Resize allocates them when needed.
     if (numvar > 0)
     {
       Slx = new double[numvar];
@@ -126,6 +125,8 @@ public class SolutionStruct
   public virtual void Resize(int numvar, int numcon, int numbarvar, int numacc, int numaccelm)
   {
     #region acc
+    if (Accptr == null) Accptr = new int[1];
+    if (Accx == null) { Accx = new double[0]; Accy = new double[0]; }
     if (numacc <= 0)
     {
       Sol_numacc = 0;
@@ -153,6 +154,7 @@ public class SolutionStruct
     }
     else if (numaccelm <= Accx.Length)
     {
+      for (int i = Sol_numaccelm; i < numaccelm; ++i) { Accx[i] = 0; Accy[i] = 0; }
       Sol_numaccelm = numaccelm;
     }
     else
@@ -164,20 +166,27 @@ public class SolutionStruct
       Tools.Arraycopy(Accy, 0, tmpy, 0, Accy.Length);
       Accx = tmpx;
       Accy = tmpy;
+      for (int i = Sol_numaccelm; i < numaccelm; ++i) { Accx[i] = 0; Accy[i] = 0; }
       Sol_numaccelm = numaccelm;
     }
     #endregion
 
     #region barvar
+    if (Barx == null) { Barx = new double[0]; Bars = new double[0]; }
     if (numbarvar >= 0)
     {
       // Growth happens only when the new count exceeds the capacity. A larger count that still
-      // fits leaves Sol_numbarvar unchanged.
+      // fits only updates Sol_numbarvar.
       if (numbarvar <= Sol_numbarvar)
       {
         Sol_numbarvar = numbarvar;
       }
-      else if (numbarvar > Barx.Length)
+      else if (numbarvar <= Barx.Length)
+      {
+        for (int i = Sol_numbarvar; i < numbarvar; ++i) { Barx[i] = 0; Bars[i] = 0; }
+        Sol_numbarvar = numbarvar;
+      }
+      else
       {
         int newsize;
         if (Sol_numbarvar * 2 > numbarvar + 100)
@@ -187,13 +196,15 @@ public class SolutionStruct
 
         Barx = CommonTools.Resize(Barx, newsize);
         Bars = CommonTools.Resize(Bars, newsize);
-        // The logical count is set to the new capacity, not to numbarvar.
-        Sol_numbarvar = newsize;
+        for (int i = Sol_numbarvar; i < numbarvar; ++i) { Barx[i] = 0; Bars[i] = 0; }
+        // The logical count is set to numbarvar, not to the new capacity.
+        Sol_numbarvar = numbarvar;
       }
     }
     #endregion
 
     #region vars
+    if (Xx == null) { Slx = new double[0]; Sux = new double[0]; Xx = new double[0]; Yx = new double[0]; }
     if (numvar >= 0)
     {
       if (numvar <= Sol_numvar)
@@ -231,11 +242,12 @@ public class SolutionStruct
         double[] tmpy = new double[newsize];
         Tools.Arraycopy(Yx, 0, tmpy, 0, Yx.Length);
         Yx = tmpy;
-        // Yx is not cleared here, but the new array is already zero beyond the copied length.
+        // Slots between the old and new count may hold stale values from an earlier shrink, so
+        // they are reset.
         for (int i = Sol_numvar; i < numvar; ++i)
         {
           Slx[i] = 0; Sux[i] = 0;
-          Xx[i] = 0;
+          Xx[i] = 0; Yx[i] = 0;
         }
         Sol_numvar = numvar;
       }
@@ -243,6 +255,7 @@ public class SolutionStruct
     #endregion
 
     #region cons
+    if (Xc == null) { Slc = new double[0]; Suc = new double[0]; Xc = new double[0]; Y = new double[0]; }
     if (numcon >= 0)
     {
       if (numcon <= Sol_numcon)
