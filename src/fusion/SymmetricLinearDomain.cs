@@ -71,9 +71,11 @@ namespace evnerel.fusion
         }
         protected internal virtual bool Match_shape(int[] shp)
         {
+            if (shp.Length != Shape.Length)
+                return false;
             for (int i = 0, len = shp.Length; i < len; ++i)
             {
-                if (shp[i] == Shape[i])
+                if (shp[i] != Shape[i])
                 {
                     return false;
                 }
