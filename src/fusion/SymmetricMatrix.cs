@@ -76,8 +76,8 @@ namespace evnerel.fusion
    int[] tmpSub__11_ = new int[(int)((_tmpx_N__15 > _tmpx_N__13 ? _tmpx_N__15 - _tmpx_N__13 : 0L ))];
    for (int i = _tmpx_N__13;i < _tmpx_N__15 ; ++ i ) 
    {
-    // All entries sit in factor column 1, so a rank-one matrix has D1 equal to 1.
-    tmpSub__11_[_tmpx_M__12] = 1;
+    // All entries sit in factor column 0, so a rank-one matrix has D1 equal to 1.
+    tmpSub__11_[_tmpx_M__12] = 0;
     _tmpx_M__12++; 
    }
    tmpSub__11 = tmpSub__11_;
@@ -107,7 +107,7 @@ namespace evnerel.fusion
    int[] tmpSub__14 = new int[(int)((n - 0 > 0L ? n - 0L : 0L ))];
    for (int i = 0;i < n ; i++ ) 
    {
-    tmpSub__14[i] = 1;
+    tmpSub__14[i] = 0;
    }
    int _tmpx_N__18 = v . Length;
    int _tmpx_N__19 = 0;
@@ -140,8 +140,8 @@ namespace evnerel.fusion
     int _tmpx_N__22 = n;
     for (int i = 0,__i__20 = 0;__i__20 < _tmpx_N__22 ; ++ i,++ __i__20 ) 
     {
-     // Column index runs n down to 1; for n = 3 the columns are 3, 2, 1.
-     tmpSub__17[i] = n - __i__20;
+     // Column index runs n-1 down to 0; for n = 3 the columns are 2, 1, 0.
+     tmpSub__17[i] = n - 1 - __i__20;
     }
    }
    int _tmpx_N__23 = vals . Length;
@@ -253,12 +253,11 @@ namespace evnerel.fusion
    evnerel.fusion.Utils.Tools.Arraycopy(Vsubi, 0, vsubi, 0, vnnz);
    for (int i = 0, __lim_i = vn2nz ; i < __lim_i ; ++ i ) 
    {
-    // In V the second operand's row indexes are shifted by m.D1, while in U the column indexes are
-    // shifted by this D1.
-    vsubi[ i + vnnz ] = m.Vsubi[ evnerel.fusion.Utils.Tools.PosMod(i, m.Vsubi.Length) ] + m.D1;
+    // In V, as in U, the second operand's column indexes are shifted by this D1.
+    vsubj[ i + vnnz ] = m.Vsubj[ evnerel.fusion.Utils.Tools.PosMod(i, m.Vsubj.Length) ] + D1;
    }
    evnerel.fusion.Utils.Tools.Arraycopy(Vsubj, 0, vsubj, 0, vnnz);
-   evnerel.fusion.Utils.Tools.Arraycopy(m.Vsubj, 0, vsubj, vnnz, vn2nz);
+   evnerel.fusion.Utils.Tools.Arraycopy(m.Vsubi, 0, vsubi, vnnz, vn2nz);
    if (!(Scale > 1.0 || Scale < 1.0)) 
    {
     evnerel.fusion.Utils.Tools.Arraycopy(Vval, 0, vvals, 0, vnnz);
@@ -267,7 +266,7 @@ namespace evnerel.fusion
    {
     for (int i = 0, __lim_i = vnnz ; i < __lim_i ; ++ i ) 
     {
-     vvals[i] = Scale * Vval[ evnerel.fusion.Utils.Tools.PosMod(i, Vval.Length) ];
+     vvals[i] = Vval[ evnerel.fusion.Utils.Tools.PosMod(i, Vval.Length) ];
     }
    }
    if (!(m . Scale > 1.0 || m . Scale < 1.0)) 
@@ -278,7 +277,7 @@ namespace evnerel.fusion
    {
     for (int i = 0, __lim_i = vn2nz ; i < __lim_i ; ++ i ) 
     {
-     vvals[i + vnnz] = m.Scale * m.Vval[ evnerel.fusion.Utils.Tools.PosMod(i, m.Vval.Length) ];
+     vvals[i + vnnz] = m.Vval[ evnerel.fusion.Utils.Tools.PosMod(i, m.Vval.Length) ];
     }
    }
    return new SymmetricMatrix(D0, D1 + m.D1, usubi, usubj, uvals, vsubi, vsubj, vvals, 1.0);
