@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace evnerel.fusion.Utils {
 /// <summary>
-/// Static helpers shared by the modeling layer; no method keeps state between calls.
+/// Static helpers shared by the modeling layer; only RandInt keeps state between calls.
 /// </summary>
 public class Tools
 {
@@ -468,15 +468,15 @@ public class Tools
             int []vals1 ,int []vals2,
             int first,int last)
   {
-    // Recursion on the left part stops at pivotIndex-1 as an exclusive end, so the element just
-    // before the pivot is not sorted by that call.
+    // Recursion on the left part stops at pivotIndex as an exclusive end, so the pivot itself
+    // stays in place.
     if (last > first)
     {
       int pivotIndex = first+(last-first)/2;
 
       pivotIndex = qsortPartiotion(idx,vals1,vals2,first,last,pivotIndex);
 
-      arg_qsort(idx,vals1,vals2,first,pivotIndex-1);
+      arg_qsort(idx,vals1,vals2,first,pivotIndex);
       arg_qsort(idx,vals1,vals2,pivotIndex+1,last);
     }
   }
@@ -509,6 +509,7 @@ public class Tools
           tmp = idx[i];
           idx[i] = idx[j];
           idx[j] = tmp;
+          --j;
         }
       }
 
@@ -588,11 +589,13 @@ public class Tools
      Non-deterministic across platforms, but repeatable on
      the same platform for equal seed.
   */
+  private static Random randGen = new Random(12);
+
   static public int RandInt(int max)
   {
-    // A new Random with the fixed seed 12 is built on every call, so a given max returns the same
-    // value each time.
-    return new Random(12).Next(0,max);
+    // One Random with the fixed seed 12 is shared by all calls, so the sequence is repeatable
+    // but successive calls differ.
+    return randGen.Next(0,max);
   }
 
   static public int ToInt(String v)
