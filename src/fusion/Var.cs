@@ -267,10 +267,9 @@ namespace evnerel.fusion
                 int[] coord = new int[nd];
                 for (int _tmp_15 = 0, _tmp_16 = (int)allocated; _tmp_15 < _tmp_16; ++_tmp_15)
                 {
-                    // The loop counter is decoded here, not inst[_tmp_15], so the computed
-                    // positions match stored positions only when the instances fill the positions
-                    // in order.
-                    int a = _tmp_15;
+                    // The stored position inst[_tmp_15] is decoded here into coordinates of the
+                    // original shape.
+                    int a = (int)inst[_tmp_15];
                     for (int _tmp_17 = 0, _tmp_18 = (int)nd; _tmp_17 < _tmp_18; ++_tmp_17)
                     {
                         coord[nd - _tmp_17 - 1] = (a % shape[nd - _tmp_17 - 1]);
@@ -291,15 +290,15 @@ namespace evnerel.fusion
                 CommonTools.ArgQsort(trperm, permidxs, null, 0, (int)allocated);
                 {
                     int k = 0, i = 0, _tmp_22 = allocated; for (; _tmp_22 > 0; --_tmp_22, ++k, ++i)
-                        rearranged[k] = inst[(int)trperm[i]];
+                        rearranged[k] = permidxs[(int)trperm[i]];
                 }
                 inst = rearranged;
                 {
                     int k = 0, i = 0, _tmp_23 = allocated; for (; _tmp_23 > 0; --_tmp_23, ++k, ++i)
                         permidxs[k] = (idxs[(int)trperm[i]]);
                 }
-                // After the swap idxs holds the sorted permuted positions and inst holds the
-                // matching instances.
+                // After the swap inst holds the sorted permuted positions and idxs holds the
+                // matching element indices.
                 idxs = permidxs;
             }
             {
@@ -442,9 +441,8 @@ namespace evnerel.fusion
                 }
 
                 {(Debug.O()).P("drepeat dim=").P(dim).P(", n=").P(n).P((", shape=")).P(v.GetShape()).P(" -> ").P(scopy).Lf(); };
-                // v itself is returned, so its shape stays as it was even when the logged shape
-                // shows an extra axis.
-                return v;
+                // v itself is returned, reshaped to scopy when a trailing axis was added.
+                return s.Length == dim ? v.Reshape(scopy) : v;
             }
             else
             {
