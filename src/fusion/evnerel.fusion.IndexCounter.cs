@@ -50,7 +50,7 @@ namespace evnerel.fusion
 	    this.Dims = dims_;
 	    this.Start = start_;
 	  }
-	  public virtual bool AtEnd() { return (Ii[N-1]>=Dims[N-1]); }
+	  public virtual bool AtEnd() { return (Ii[N-1]>=Dims[0]); }
 	  public virtual int[] GetIndex() { return Ii; }
 	  public virtual long Next() { long ret = this.Get(); this.Inc(); return ret; }
 	  public virtual long Get() { return St[0]; }
@@ -72,6 +72,6 @@ namespace evnerel.fusion
             // advanced.
             for (int jj = 0, _b1 = i1; jj < _b1; ++jj) St[jj] = St[i1];
 	  }
-	  public virtual void Reset() { this.St = new long[N]; for(int ii = 0, _b1 = N; ii < _b1; ++ii) St[ii] = Start; }};
+	  public virtual void Reset() { this.Ii = new int[N]; this.St = new long[N]; for(int ii = 0, _b1 = N; ii < _b1; ++ii) St[ii] = Start; }};
 
 }
