@@ -279,13 +279,13 @@ namespace evnerel.fusion
             // because keys were sorted just above, so never reorder these two steps.
             int[] cons_of_idx = new int[num];
             int _tmpidx476 = 0;
-            while (Consb[_tmpidx476] < (keys[(int)order[0]])) _tmpidx476++;
+            while (Consb[_tmpidx476 + 1] <= (keys[(int)order[0]])) _tmpidx476++;
             cons_of_idx[0] = _tmpidx476;
 
             int j = 1;
             for (j = 1; j < num; ++j)
             {
-                while (Consb[_tmpidx476] < keys[(int)order[j]]) _tmpidx476++;
+                while (Consb[_tmpidx476 + 1] <= keys[(int)order[j]]) _tmpidx476++;
                 cons_of_idx[j] = _tmpidx476;
             }
 
@@ -319,18 +319,18 @@ namespace evnerel.fusion
 
                 // Row order[i] owns ptrb[order[i]]..ptrb[order[i]+1]; the rows are repacked in
                 // sorted order so ptrb_core stays a valid prefix-sum over the new ordering.
-                long nextsize = ptrb[(int)(order[i] + 1)] - ptrb[(int)order[i]];
+                long nextsize = ptrb[(int)(srcoffset + order[i] + 1)] - ptrb[(int)(srcoffset + order[i])];
                 ptrb_core[i + 1] = ptrb_core[i] + nextsize;
-                Tools.Arraycopy(subj, ptrb[(int)order[i]], subj_core, ptrb_core[i], nextsize);
-                Tools.Arraycopy(subk, ptrb[(int)order[i]], subk_core, ptrb_core[i], nextsize);
-                Tools.Arraycopy(subl, ptrb[(int)order[i]], subl_core, ptrb_core[i], nextsize);
-                Tools.Arraycopy(cof, ptrb[(int)order[i]], cof_core, ptrb_core[i], nextsize);
+                Tools.Arraycopy(subj, ptrb[(int)(srcoffset + order[i])], subj_core, ptrb_core[i], nextsize);
+                Tools.Arraycopy(subk, ptrb[(int)(srcoffset + order[i])], subk_core, ptrb_core[i], nextsize);
+                Tools.Arraycopy(subl, ptrb[(int)(srcoffset + order[i])], subl_core, ptrb_core[i], nextsize);
+                Tools.Arraycopy(cof, ptrb[(int)(srcoffset + order[i])], cof_core, ptrb_core[i], nextsize);
             }
             if (bfix != null)
             {
                 for (int i = 0; i < num; i++)
                 {
-                    bfix_core[i] = bfix[(int)order[i]];
+                    bfix_core[i] = bfix[(int)(srcoffset + order[i])];
                 }
             }
             // Walks maximal runs of equal part index; each run is passed to that part with
@@ -400,10 +400,11 @@ namespace evnerel.fusion
 
                 indv[0] = indv[0] + strides[nd - 1];
                 int a;
-                for (a = 0; a < nd - 1 && ij[a] == (nsize[a]); ++a)
+                for (a = 0; a < nd - 1 && ij[a] == (nsize[nd - 1 - a]); ++a)
                 {
                     ij[a] = 0;
                     ++ij[a + 1];
+                    indv[a + 1] = indv[a + 1] + strides[nd - 2 - a];
                 }
                 // Dimensions that wrapped restart from the position reached at the carry
                 // dimension.
@@ -485,10 +486,11 @@ namespace evnerel.fusion
 
                 indv[0] = indv[0] + strides[nd - 1];
                 int a;
-                for (a = 0; a < nd - 1 && ij[a] == (nsize[a]); ++a)
+                for (a = 0; a < nd - 1 && ij[a] == (nsize[nd - 1 - a]); ++a)
                 {
                     ij[a] = 0;
                     ++ij[a + 1];
+                    indv[a + 1] = indv[a + 1] + strides[nd - 2 - a];
                 }
                 for (int k = 0; k < a; ++k)
                     indv[k] = indv[a];
