@@ -189,7 +189,7 @@ namespace evnerel.fusion
 
         int count = 0;
         long[] inst=new long[sub_i.Length-0];
-        for (int i = 0; i < sub_i.Length; i++) {inst[count++]=sub_i[i]*ncol+sub_j[i];}
+        for (int i = 0; i < sub_i.Length; i++) {inst[count++]=(long)sub_i[i]*ncol+sub_j[i];}
         return new ExprConst(shp,inst,sub_data);
       }
       else {
@@ -772,7 +772,7 @@ namespace evnerel.fusion
         long ub=numnz;
         long[] linsub=new long[ub-lb];
         // Flat index row*ncol+col. Example: with 3 columns, entry (1,2) maps to 5.
-        for (long i = lb; i < ub; ++i) { linsub[count++]=sub_i[i]*numi+sub_j[i]; }
+        for (long i = lb; i < ub; ++i) { linsub[count++]=(long)sub_i[i]*numi+sub_j[i]; }
         return new ExprMulElement(val,linsub,e_,1);
       }
     }
@@ -1169,7 +1169,7 @@ namespace evnerel.fusion
         int count = 0;
         long[] inst = new long[subi.Length - 0];
         {
-          for (int i = (int)(0), len_i = subi.Length; i < len_i; ++i) { inst[count++] = subi[i] * mdimj + subj[i]; }
+          for (int i = (int)(0), len_i = subi.Length; i < len_i; ++i) { inst[count++] = (long)subi[i] * mdimj + subj[i]; }
         }
 
 
