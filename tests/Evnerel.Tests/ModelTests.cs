@@ -67,6 +67,11 @@ namespace Evnerel.Tests
         M.Constraint(Var.Vstack(x.Index(0, 1), x.Index(1, 0)), Domain.EqualsTo(1.0));
         Assert.Equal("10\n0 2 1\n1 1 1\n2 0 1\n3 3 1\n4 1 1\n5 3 1\n6 3 1\n7 0 1\n8 1 1\n9 2 1\n",
                      TestUtil.Section(TestUtil.Cbf(M), "ACOORD"));
+        // Repeating once along a new trailing axis adds that axis, as any other count does.
+        Assert.Equal(new int[] { 2, 1 }, Var.Hrepeat(x.Diag(), 1).GetShape());
+        // A slice of a bound view has the slice's shape.
+        RangedVariable r = (RangedVariable)M.Variable("r", 4, Domain.InRange(0.0, 1.0));
+        Assert.Equal(new int[] { 2 }, r.LowerBoundVar().Slice(1, 3).GetShape());
       }
     }
 
@@ -82,6 +87,15 @@ namespace Evnerel.Tests
         string cbf = TestUtil.Cbf(M);
         Assert.Equal("5\n0 0 1\n0 1 2\n1 0 3\n2 0 5\n2 1 5\n", TestUtil.Section(cbf, "ACOORD"));
         Assert.Equal("2\n0 -9\n1 -8\n", TestUtil.Section(cbf, "BCOORD"));
+      }
+      using (Model M = new Model())
+      {
+        // Summing over a dimension of elements with two terms each keeps all terms of a row.
+        Variable x = M.Variable("x", new int[] { 2, 2 });
+        Variable y = M.Variable("y", new int[] { 2, 2 });
+        M.Constraint(Expr.Sum(Expr.Add(x, y), new int[] { 1 }), Domain.EqualsTo(0.0));
+        Assert.Equal("8\n0 0 1\n0 1 1\n0 4 1\n0 5 1\n1 2 1\n1 3 1\n1 6 1\n1 7 1\n",
+                     TestUtil.Section(TestUtil.Cbf(M), "ACOORD"));
       }
     }
 
