@@ -2,9 +2,9 @@
  *
  * What it does: environments (a NULL handle means one process-wide default environment),
  * response classes and code descriptions (a table generated from enum rescode in
- * src/Enums.2.cs), version and build information, the intro text, the four output streams
- * (linked to a callback and/or a file), the licence settings (stored and accepted) and the
- * batch optimize entry point.
+ * src/Enums.RescodeToVariabletype.cs), version and build information, the intro text, the four
+ * output streams (linked to a callback and/or a file), the licence settings (stored and
+ * accepted) and the batch optimize entry point.
  *
  * What it does not do: it never optimizes and it has no licence. Its licence server always
  * refuses: checkoutlicense, expirylicenses and optimizebatch answer err_license_server (1015)
@@ -162,7 +162,7 @@ typedef struct {
   const char *desc;
 } stub_codedesc;
 
-/* Generated from enum rescode in src/Enums.2.cs (566 codes): value, symbolic name, description. */
+/* Generated from enum rescode in src/Enums.RescodeToVariabletype.cs (566 codes): value, symbolic name, description. */
 static const stub_codedesc codedesc_table[] = {
   { 0, "MSK_RES_OK",
     "Success: no error occurred." },

@@ -45,7 +45,7 @@ extern void dsyevd_(const char *jobz, const char *uplo, const int *n, double *a,
                     double *w, double *work, const int *lwork, int *iwork, const int *liwork,
                     int *info, size_t ljobz, size_t luplo);
 
-/* enum values from src/Enums.2.cs */
+/* enum values from src/Enums.RescodeToVariabletype.cs */
 #define TRANSPOSE_NO  0
 #define TRANSPOSE_YES 1
 #define UPLO_LO       0

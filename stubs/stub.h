@@ -5,7 +5,7 @@
 #include <stdint.h>
 #include <stdio.h>
 
-/* Response codes used by the stand-in (values from src/Enums.2.cs, enum rescode). */
+/* Response codes used by the stand-in (values from src/Enums.RescodeToVariabletype.cs, enum rescode). */
 #define RES_OK                        0
 #define RES_ERR_LICENSE_SERVER        1015
 #define RES_ERR_SPACE                 1051
@@ -30,9 +30,9 @@
 #define RES_ERR_FIXING_NOT_POSSIBLE   7821
 #define RES_ERR_SERVER_CONNECT        8000
 #define RES_ERR_UNDEF_SOLUTION        22000
-/* (either C file may add the further codes it answers here, with their src/Enums.2.cs values) */
+/* (either C file may add the further codes it answers here, with their src/Enums.RescodeToVariabletype.cs values) */
 
-/* Further codes answered by stubs/task.c (values from src/Enums.2.cs). */
+/* Further codes answered by stubs/task.c (values from src/Enums.RescodeToVariabletype.cs). */
 #define RES_ERR_UNKNOWN               1050
 #define RES_ERR_DIMENSION_SPECIFICATION 1082
 #define RES_ERR_ARGUMENT_TYPE         1198
@@ -86,7 +86,7 @@ int stub_stream_write(stub_stream *s, const char *msg);
 /* Writes msg to the env's stream `which` (env may be NULL: the process-wide default env). */
 void stub_env_log(void *env, int which, const char *msg);
 
-/* Further codes answered by stubs/env.c and stubs/linalg.c (values from src/Enums.2.cs). */
+/* Further codes answered by stubs/env.c and stubs/linalg.c (values from src/Enums.RescodeToVariabletype.cs). */
 #define RES_ERR_NULL_ENV              1060
 #define RES_ERR_NO_INIT_ENV           1063
 #define RES_ERR_IN_ARGUMENT           1200

@@ -26,7 +26,7 @@
 
 /* ------------------------------------------------------------------ parameter names
  * Generated from the enums iparam (src/IParam.cs), dparam (src/DParam.cs) and sparam
- * (src/Enums.2.cs): entry k is the name of the member with value k, upper-cased. */
+ * (src/Enums.RescodeToVariabletype.cs): entry k is the name of the member with value k, upper-cased. */
 #define NUM_IPAR 187
 #define NUM_DPAR 68
 #define NUM_SPAR 24
