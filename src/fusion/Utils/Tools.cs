@@ -433,7 +433,7 @@ public class Tools
   /// to the pivot.
   /// </summary>
   private static int
-  qsortPartiotion(long [] idx,
+  qsortPartition(long [] idx,
                   int [] vals1,int [] vals2,
                   int first,int last,
                   int pivotIndex)
@@ -474,7 +474,7 @@ public class Tools
     {
       int pivotIndex = first+(last-first)/2;
 
-      pivotIndex = qsortPartiotion(idx,vals1,vals2,first,last,pivotIndex);
+      pivotIndex = qsortPartition(idx,vals1,vals2,first,last,pivotIndex);
 
       arg_qsort(idx,vals1,vals2,first,pivotIndex);
       arg_qsort(idx,vals1,vals2,pivotIndex+1,last);
