@@ -44,7 +44,7 @@ namespace evnerel
             {
                 // ptrb_ must hold Nrows+1 row starts, and its last entry gives the nonzero count;
                 // for example [0,2,3] means 2 rows with 3 nonzeros.
-                Nrows = (int)ptrb_.Length - 1;
+                Nrows = ptrb_.Length - 1;
                 Nnz = ptrb_[ptrb_.Length - 1];
                 Subj = new int[Nnz];
                 Subi = new int[Nnz];
@@ -130,7 +130,7 @@ namespace evnerel
             {
                 if (barsubi_ != null)
                 {
-                    int nnz = (int)barsubi_.Length;
+                    int nnz = barsubi_.Length;
                     // Grows storage to twice the current count, or to the current count plus twice
                     // the new count when that is larger.
                     if (barsubi_.Length <= Nbarnz + nnz)

@@ -78,9 +78,9 @@ namespace evnerel.fusion
 		private static int[] Auxnames(Model model, string name, ConeDomain dom, int[] shape
 			, int conid, int[] nativeidxs, string[][] indexnames)
 		{
-			int tmp_5 = 0, tmp_6 = 0, tmp_7 = (int)(nativeidxs.Length - tmp_6);
+			int tmp_5 = 0, tmp_6 = 0, tmp_7 = nativeidxs.Length - tmp_6;
 			int[] tmp_8 = new int[tmp_7 > tmp_6 ? (tmp_7 - tmp_6) : 0];
-			for (int _tmp_19 = tmp_6, _tmp_20 = (int)nativeidxs.Length; _tmp_19 < _tmp_20; ++_tmp_19)
+			for (int _tmp_19 = tmp_6, _tmp_20 = nativeidxs.Length; _tmp_19 < _tmp_20; ++_tmp_19)
 			{
 				tmp_8[tmp_5] = (-(1 + nativeidxs[_tmp_19]));
 				++tmp_5;

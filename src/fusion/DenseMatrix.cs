@@ -54,7 +54,7 @@ namespace evnerel.fusion
     {
      if (len__1 >= data__1 . Length) 
      {
-      double[] grown__1 = new double[(int)(data__1.Length * 2)];
+      double[] grown__1 = new double[data__1.Length * 2];
       System.Array.Copy((System.Array)data__1, 0, (System.Array)(grown__1) , 0, data__1.Length);
       data__1 = grown__1;
      }
@@ -83,7 +83,7 @@ namespace evnerel.fusion
     {
      if (len__2 >= data__2 . Length) 
      {
-      double[] grown__2 = new double[(int)(data__2.Length * 2)];
+      double[] grown__2 = new double[data__2.Length * 2];
       System.Array.Copy((System.Array)data__2, 0, (System.Array)(grown__2) , 0, data__2.Length);
       data__2 = grown__2;
      }

@@ -90,8 +90,8 @@ namespace evnerel.fusion
       int i = 0;
       Variable[] dst = new Variable[1024];
       {
-        for (int i_ = (int)(0), len_i = vs.Length; i_ < len_i; ++i_) {
-          for (int j = (int)(0), len_j = vs[i_].Length; j < len_j; ++j) {
+        for (int i_ = 0, len_i = vs.Length; i_ < len_i; ++i_) {
+          for (int j = 0, len_j = vs[i_].Length; j < len_j; ++j) {
             if (i >= dst.Length) {
               Variable[] tmp = new Variable[dst.Length*2];
               System.Array.Copy(dst, 0, tmp, 0, dst.Length);
@@ -262,7 +262,7 @@ namespace evnerel.fusion
       int i = 0;
       double[] dst = new double[size > 0 ? size : 0];
       {
-        for (int j = (int)(0), len_j = size; j < len_j; ++j) {
+        for (int j = 0, len_j = size; j < len_j; ++j) {
           dst[i] =  val;
           ++i;
         }
@@ -280,9 +280,9 @@ namespace evnerel.fusion
       int i = 0;
       double[] dst = new double[1024];
       {
-        for (int i_ = (int)(0), len_i = vals2.GetLength(0); i_ < len_i; ++i_)
+        for (int i_ = 0, len_i = vals2.GetLength(0); i_ < len_i; ++i_)
         {
-          for (int j = (int)(0), len_j = vals2.GetLength(1); j < len_j; ++j) {
+          for (int j = 0, len_j = vals2.GetLength(1); j < len_j; ++j) {
             if (i >= dst.Length) {
               double[] tmp = new double[dst.Length * 2];
               System.Array.Copy(dst, 0, tmp, 0, dst.Length);
@@ -331,7 +331,7 @@ namespace evnerel.fusion
         // by the summed ones. Example: rank 4 with dims {1,3} gives dst_pos {0,2,1,3}.
         int dst = 0, src = 0;
         {
-          for (int k = (int)(0), len_k = dims.Length; k < len_k; ++k) {
+          for (int k = 0, len_k = dims.Length; k < len_k; ++k) {
             while (src < dims[k]) {
               dst_pos[dst] = src;
               ++src;
@@ -349,7 +349,7 @@ namespace evnerel.fusion
         }
 
         {
-          for (int i = (int)(0), len_i = dims.Length; i < len_i; ++i) { dst_pos[dst] = dims[i]; ++dst; }
+          for (int i = 0, len_i = dims.Length; i < len_i; ++i) { dst_pos[dst] = dims[i]; ++dst; }
         }
       }
 
@@ -422,9 +422,9 @@ namespace evnerel.fusion
       int msubi_len = 0;
       int[] msubi = new int[1024];
       {
-        for (int i_ = (int)(0), len_i = a.GetLength(0); i_ < len_i; ++i_)
+        for (int i_ = 0, len_i = a.GetLength(0); i_ < len_i; ++i_)
         {
-          for (int j = (int)(0), len_j = a.GetLength(1); j < len_j; ++j) {
+          for (int j = 0, len_j = a.GetLength(1); j < len_j; ++j) {
             if (msubi_len >= msubi.Length) {
               int[] tmp = new int[msubi.Length * 2];
               System.Array.Copy(msubi, 0, tmp, 0, msubi.Length);
@@ -447,9 +447,9 @@ namespace evnerel.fusion
       int[] msubj = new int[1024];
 
       {
-        for (int i_ = (int)(0), len_i = a.GetLength(0); i_ < len_i; ++i_)
+        for (int i_ = 0, len_i = a.GetLength(0); i_ < len_i; ++i_)
         {
-          for (int j = (int)(0), len_j = a.GetLength(1); j < len_j; ++j) {
+          for (int j = 0, len_j = a.GetLength(1); j < len_j; ++j) {
             if (msubj_len >= msubj.Length) {
               int[] tmp = new int[msubj.Length * 2];
               System.Array.Copy(msubj, 0, tmp, 0, msubj.Length);
@@ -473,8 +473,8 @@ namespace evnerel.fusion
 
       {
         double[,] mvalues = (double[,]) (Array) a;
-        for (int i_ = (int)(0), len_i = a.GetLength(0); i_ < len_i; ++i_) {
-          for (int j = (int)(0), len_j = a.GetLength(1); j < len_j; ++j) {
+        for (int i_ = 0, len_i = a.GetLength(0); i_ < len_i; ++i_) {
+          for (int j = 0, len_j = a.GetLength(1); j < len_j; ++j) {
             if (mcof_len >= mcof.Length) {
               double[] tmp = new double[mcof.Length * 2];
               System.Array.Copy(mcof, 0, tmp, 0, mcof.Length);
@@ -508,9 +508,9 @@ namespace evnerel.fusion
       int[] msubi = new int[1024];
 
       {
-        for (int i_ = (int)(0), len_i = a.GetLength(0); i_ < len_i; ++i_)
+        for (int i_ = 0, len_i = a.GetLength(0); i_ < len_i; ++i_)
         {
-          for (int j = (int)(0), len_j = a.GetLength(1); j < len_j; ++j) {
+          for (int j = 0, len_j = a.GetLength(1); j < len_j; ++j) {
             if (msubi_len >= msubi.Length) {
               int[] tmp = new int[msubi.Length * 2];
               System.Array.Copy(msubi, 0, tmp, 0, msubi.Length);
@@ -531,9 +531,9 @@ namespace evnerel.fusion
       int[] msubj = new int[1024];
 
       {
-        for (int i_ = (int)(0), len_i = a.GetLength(0); i_ < len_i; ++i_)
+        for (int i_ = 0, len_i = a.GetLength(0); i_ < len_i; ++i_)
         {
-          for (int j = (int)(0), len_j = a.GetLength(1); j < len_j; ++j) {
+          for (int j = 0, len_j = a.GetLength(1); j < len_j; ++j) {
             if (msubj_len >= msubj.Length) {
               int[] tmp = new int[msubj.Length * 2];
               System.Array.Copy(msubj, 0, tmp, 0, msubj.Length);
@@ -556,8 +556,8 @@ namespace evnerel.fusion
 
       {
         double[,] mvalues = (double[,]) (Array) a;
-        for (int i_ = (int)(0), len_i = a.GetLength(0); i_ < len_i; ++i_) {
-          for (int j = (int)(0), len_j = a.GetLength(1); j < len_j; ++j) {
+        for (int i_ = 0, len_i = a.GetLength(0); i_ < len_i; ++i_) {
+          for (int j = 0, len_j = a.GetLength(1); j < len_j; ++j) {
             if (mcof_len >= mcof.Length) {
               double[] tmp = new double[mcof.Length * 2];
               System.Array.Copy(mcof, 0, tmp, 0, mcof.Length);
@@ -590,9 +590,9 @@ namespace evnerel.fusion
       int[] msubi = new int[1024];
 
       {
-        for (int i_ = (int)(0), len_i = a.GetLength(0); i_ < len_i; ++i_)
+        for (int i_ = 0, len_i = a.GetLength(0); i_ < len_i; ++i_)
         {
-          for (int j = (int)(0), len_j = a.GetLength(1); j < len_j; ++j) {
+          for (int j = 0, len_j = a.GetLength(1); j < len_j; ++j) {
             if (msubi_len >= msubi.Length) {
               int[] tmp = new int[msubi.Length * 2];
               System.Array.Copy(msubi, 0, tmp, 0, msubi.Length);
@@ -613,9 +613,9 @@ namespace evnerel.fusion
       int[] msubj = new int[1024];
 
       {
-        for (int i_ = (int)(0), len_i = a.GetLength(0); i_ < len_i; ++i_)
+        for (int i_ = 0, len_i = a.GetLength(0); i_ < len_i; ++i_)
         {
-          for (int j = (int)(0), len_j = a.GetLength(1); j < len_j; ++j) {
+          for (int j = 0, len_j = a.GetLength(1); j < len_j; ++j) {
             if (msubj_len >= msubj.Length) {
               int[] tmp = new int[msubj.Length * 2];
               System.Array.Copy(msubj, 0, tmp, 0, msubj.Length);
@@ -638,8 +638,8 @@ namespace evnerel.fusion
 
       {
         double[,] mvalues = (double[,]) (Array) a;
-        for (int i_ = (int)(0), len_i = a.GetLength(0); i_ < len_i; ++i_) {
-          for (int j = (int)(0), len_j = a.GetLength(1); j < len_j; ++j) {
+        for (int i_ = 0, len_i = a.GetLength(0); i_ < len_i; ++i_) {
+          for (int j = 0, len_j = a.GetLength(1); j < len_j; ++j) {
             if (mcof_len >= mcof.Length) {
               double[] tmp = new double[mcof.Length * 2];
               System.Array.Copy(mcof, 0, tmp, 0, mcof.Length);
@@ -673,9 +673,9 @@ namespace evnerel.fusion
       int[] msubi = new int[1024];
 
       {
-        for (int i_ = (int)(0), len_i = a.GetLength(0); i_ < len_i; ++i_)
+        for (int i_ = 0, len_i = a.GetLength(0); i_ < len_i; ++i_)
         {
-          for (int j = (int)(0), len_j = a.GetLength(1); j < len_j; ++j) {
+          for (int j = 0, len_j = a.GetLength(1); j < len_j; ++j) {
             if (msubi_len >= msubi.Length) {
               int[] tmp = new int[msubi.Length * 2];
               System.Array.Copy(msubi, 0, tmp, 0, msubi.Length);
@@ -696,9 +696,9 @@ namespace evnerel.fusion
       int[] msubj = new int[1024];
 
       {
-        for (int i_ = (int)(0), len_i = a.GetLength(0); i_ < len_i; ++i_)
+        for (int i_ = 0, len_i = a.GetLength(0); i_ < len_i; ++i_)
         {
-          for (int j = (int)(0), len_j = a.GetLength(1); j < len_j; ++j) {
+          for (int j = 0, len_j = a.GetLength(1); j < len_j; ++j) {
             if (msubj_len >= msubj.Length) {
               int[] tmp = new int[msubj.Length * 2];
               System.Array.Copy(msubj, 0, tmp, 0, msubj.Length);
@@ -720,8 +720,8 @@ namespace evnerel.fusion
       double[] mcof = new double[1024];
 
       {
-        for (int i_ = (int)(0), len_i = a.GetLength(0); i_ < len_i; ++i_) {
-          for (int j = (int)(0), len_j = a.GetLength(1); j < len_j; ++j) {
+        for (int i_ = 0, len_i = a.GetLength(0); i_ < len_i; ++i_) {
+          for (int j = 0, len_j = a.GetLength(1); j < len_j; ++j) {
             if (mcof_len >= mcof.Length) {
               double[] tmp = new double[mcof.Length * 2];
               System.Array.Copy(mcof, 0, tmp, 0, mcof.Length);
@@ -868,7 +868,7 @@ namespace evnerel.fusion
         // created in the call.
         int[] msubi = new int[mdimi];
         {
-          for (int i_ = (int)(0), len_i = mdimi; i_ < len_i; ++i_) {
+          for (int i_ = 0, len_i = mdimi; i_ < len_i; ++i_) {
             msubi[i] = i_;
             ++i;
           }
@@ -1169,7 +1169,7 @@ namespace evnerel.fusion
         int count = 0;
         long[] inst = new long[subi.Length - 0];
         {
-          for (int i = (int)(0), len_i = subi.Length; i < len_i; ++i) { inst[count++] = (long)subi[i] * mdimj + subj[i]; }
+          for (int i = 0, len_i = subi.Length; i < len_i; ++i) { inst[count++] = (long)subi[i] * mdimj + subj[i]; }
         }
 
 
@@ -1352,7 +1352,7 @@ namespace evnerel.fusion
           throw new DimensionError("Expression argument must be one-dimensional");
       }
       // The array becomes an n x 1 dense matrix times e reshaped to a row.
-      return Mul(Matrix.Dense((int)a.Length,1,a),Reshape(e,1,(int)e.GetSize()));
+      return Mul(Matrix.Dense(a.Length,1,a),Reshape(e,1,(int)e.GetSize()));
     }
 
     public static Expression Outer(Expression e, double[] a) {
@@ -1361,7 +1361,7 @@ namespace evnerel.fusion
         if (e.GetND() != 1 && (e.GetND() != 2 || e.GetND() == 2 && shp[1] != 1))
           throw new DimensionError("Expression argument must be one-dimensional");
       }
-      return Mul(Reshape(e,(int)e.GetSize(),1),Matrix.Dense(1,(int)a.Length,a));
+      return Mul(Reshape(e,(int)e.GetSize(),1),Matrix.Dense(1,a.Length,a));
     }
     
     /// <summary>
@@ -1534,7 +1534,7 @@ namespace evnerel.fusion
 
       Expression[] expr = new Expression[exprs.Length];
       {
-        for (int i = (int)(0), len_i = exprs.Length; i < len_i; ++i) { expr[i] = Stack_(exprs[i], 1); }
+        for (int i = 0, len_i = exprs.Length; i < len_i; ++i) { expr[i] = Stack_(exprs[i], 1); }
       }
 
       return Stack_(expr, 0);
@@ -1621,7 +1621,7 @@ namespace evnerel.fusion
       int num_exprs = exprs.Length;
       int[] nd = new int[num_exprs];
       {
-        for (int i_ = (int)(0), len_i = num_exprs; i_ < len_i; ++i_) { nd[i_] = exprs[i_].GetND(); }
+        for (int i_ = 0, len_i = num_exprs; i_ < len_i; ++i_) { nd[i_] = exprs[i_].GetND(); }
       }
 
       int maxdim=nd[0];

@@ -725,7 +725,7 @@ namespace evnerel.fusion {
         );
       else
         return (
-       new int[] { xshape[(int)(0)], mdimj }
+       new int[] { xshape[0], mdimj }
         );
     }
 

@@ -48,11 +48,11 @@ namespace evnerel.fusion
 			// Turns the flat element index i into one coordinate per axis of Shape.
 			int[] idx = Set.Idxtokey(Shape, i);
 			sb.A(" : element (").A(idx[0]);
-			for (int k = 1, _tmp_17 = (int)idx.Length; k < _tmp_17; ++k)
+			for (int k = 1, _tmp_17 = idx.Length; k < _tmp_17; ++k)
 				sb.A(",").A(idx[k]);
 			sb.A(") in a positive semi-definite cone of size (").A(Shape[0]);
 			// The cone size is printed from Shape, one entry per coordinate of idx.
-			for (int k = 1, _tmp_18 = (int)idx.Length; k < _tmp_18; ++k)
+			for (int k = 1, _tmp_18 = idx.Length; k < _tmp_18; ++k)
 				sb.A(",").A(Shape[k]);
 			sb.A(")");
 		}

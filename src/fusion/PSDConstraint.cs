@@ -81,7 +81,7 @@ namespace evnerel.fusion
 			int[] dims = { 1, 1, 1, 1, 1 };
 			int[] strides = new int[5];
 			int size = 1;
-			for (int i = 0, _tmp_51 = (int)shape.Length; i < _tmp_51; ++i)
+			for (int i = 0, _tmp_51 = shape.Length; i < _tmp_51; ++i)
 				size *= (int)shape[i];
 			for (int i = 0, _tmp_52 = (int)first; i < _tmp_52; ++i)
 				dims[0] *= (int)shape[i];

@@ -20,7 +20,7 @@ namespace evnerel.fusion
         {
             // Every axis must be non-negative; zero is allowed, and a zero on any axis makes the
             // variable empty whatever the other axes are.
-            for (int i = 0, _tmp_2 = (int)shape.Length; i < _tmp_2; ++i)
+            for (int i = 0, _tmp_2 = shape.Length; i < _tmp_2; ++i)
             {
                 if (shape[i] < 0)
                     throw new DimensionError("Invalid shape");
@@ -663,9 +663,9 @@ namespace evnerel.fusion
             // Each row list is joined along axis 1, then the joined rows are stacked along axis 0.
             int tmp_13 = 0;
             int tmp_14 = 0;
-            int tmp_15 = (int)(vlist.Length - tmp_14);
+            int tmp_15 = vlist.Length - tmp_14;
             Variable[] tmp_16 = new Variable[tmp_15 > tmp_14 ? (tmp_15 - tmp_14) : 0];
-            for (int _tmp_55 = tmp_14, _tmp_56 = (int)vlist.Length; _tmp_55 < _tmp_56; ++_tmp_55)
+            for (int _tmp_55 = tmp_14, _tmp_56 = vlist.Length; _tmp_55 < _tmp_56; ++_tmp_55)
             {
                 tmp_16[tmp_13] = Dstack(vlist[_tmp_55], 1);
                 ++tmp_13;
@@ -779,7 +779,7 @@ namespace evnerel.fusion
         {
             // maxnd is computed but not used; the stacking itself is done by Dstack.
             int maxnd = dim;
-            for (int i = 0, _tmp_57 = (int)v.Length; i < _tmp_57; ++i)
+            for (int i = 0, _tmp_57 = v.Length; i < _tmp_57; ++i)
             {
                 if (maxnd < v[i].GetND()) maxnd = v[i].GetND();
             }
@@ -827,9 +827,9 @@ namespace evnerel.fusion
             {
                 int[] newshape = new int[(int)nd];
                 int[] shape = v.GetShape();
-                for (int i = 0, _tmp_58 = (int)shape.Length; i < _tmp_58; ++i)
+                for (int i = 0, _tmp_58 = shape.Length; i < _tmp_58; ++i)
                     newshape[i] = shape[i];
-                for (int i = (int)shape.Length, _tmp_59 = (int)nd; i < _tmp_59; ++i)
+                for (int i = shape.Length, _tmp_59 = (int)nd; i < _tmp_59; ++i)
                     newshape[i] = (int)1;
                 return v.Reshape((newshape));
             }
@@ -850,7 +850,7 @@ namespace evnerel.fusion
             // The model is taken from the first input. Later inputs with a null model pass, while
             // a different model is rejected.
             Model m = null;
-            for (int i = 0, _tmp_60 = (int)v.Length; i < _tmp_60; ++i)
+            for (int i = 0, _tmp_60 = v.Length; i < _tmp_60; ++i)
             {
                 if (m == null)
                     m = v[i].GetModel();
@@ -943,9 +943,9 @@ namespace evnerel.fusion
             long[] trinst = new long[nvalloc], finst = new long[nvalloc];
             int[] steps;
             {
-                int tmp_29 = 0, tmp_30 = 0, tmp_31 = (int)(v.Length - tmp_30);
+                int tmp_29 = 0, tmp_30 = 0, tmp_31 = v.Length - tmp_30;
                 int[] tmp_32 = new int[tmp_31 > tmp_30 ? (tmp_31 - tmp_30) : 0];
-                for (int _tmp_76 = tmp_30, _tmp_77 = (int)v.Length; _tmp_76 < _tmp_77; ++_tmp_76)
+                for (int _tmp_76 = tmp_30, _tmp_77 = v.Length; _tmp_76 < _tmp_77; ++_tmp_76)
                 {
                     tmp_32[tmp_29] = (int)(dim < shape[_tmp_76].Length ? shape[_tmp_76][(int)dim] : 1);
                     ++tmp_29;
@@ -959,7 +959,7 @@ namespace evnerel.fusion
             for (int _tmp_79 = 0, _tmp_80 = (int)K; _tmp_79 < _tmp_80; ++_tmp_79)
                 totalsteps += (int)steps[_tmp_79];
             int postprod = 1;
-            for (int i = (int)dim + 1, _tmp_81 = (int)sh0.Length; i < _tmp_81; ++i)
+            for (int i = (int)dim + 1, _tmp_81 = sh0.Length; i < _tmp_81; ++i)
                 postprod *= (int)sh0[i];
 
             // With no leading axes before dim, each input is one contiguous block, so shifting
