@@ -725,7 +725,7 @@ namespace evnerel.fusion
       }
       try
       {
-        globalEnv().optimizebatch(israce,timelimit,numthreads,tasks,solveres,trm);
+        globalEnv().optimizebatch(israce,timelimit,numthreads,tasks,trm,solveres);
         succ = true;
       }
       catch (evnerel.Error err)
@@ -747,11 +747,11 @@ namespace evnerel.fusion
 
       for (int i = 0; i < num; ++i)
       {
-        // A model counts as OK only if its termination code is ok and it did not lose the race.
-        // Any other result is Error.
-        r[i] = (trm[i] != evnerel.rescode.ok 
+        // A model counts as OK only if its solve returned ok and its termination code is not a
+        // lost race. Any other result is Error.
+        r[i] = (solveres[i] != evnerel.rescode.ok 
                 ? SolverStatus.Error 
-                : (solveres[i] == evnerel.rescode.trm_lost_race 
+                : (trm[i] == evnerel.rescode.trm_lost_race 
                    ? SolverStatus.LostRace
                    : SolverStatus.OK));
       }
