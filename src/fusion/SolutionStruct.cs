@@ -176,7 +176,7 @@ public class SolutionStruct
     if (numbarvar >= 0)
     {
       // Growth happens only when the new count exceeds the capacity. A larger count that still
-      // fits only updates Sol_numbarvar.
+      // fits updates Sol_numbarvar and zeroes the slots it adds.
       if (numbarvar <= Sol_numbarvar)
       {
         Sol_numbarvar = numbarvar;
