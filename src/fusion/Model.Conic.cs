@@ -201,7 +201,6 @@ namespace evnerel.fusion
       int[] afes = new int[acon_afes.Blocksize(cid)];
       acon_afes.Get(cid, afes, 0);
       Task_clearafelist(Longs(afes));
-      acon_afes.Clear_row_code(afes);
       acon_afes.Release(cid, afes);
       long[] accs = acon_accs[cid];
       if (accs.Length > 0)

@@ -933,7 +933,6 @@ Parameter Clone(Model m);
       con_blocks.Get(conid, rows, 0);
       Task_cleararowlist(rows);
       Task_con_putboundlist_fr(rows);
-      con_blocks.Clear_row_code(rows);
       con_blocks.Release(conid, rows);
       Remove_constraint_extension(conid);
       cons[conid] = null;
