@@ -184,14 +184,13 @@ namespace evnerel
           long[] rs_i64 = rs.I64;
           double[] rs_f64 = rs.F64;
           int[] rs_i32 = rs.I32;
-          // When nzcount is zero, nothing is written beyond the allocation, and the result is an
-          // all-zero vector.
+          rs_i32[rs_ptr] = 0;
+          rs_i32[rs_shape] = dimx;
+          // When nzcount is zero, nothing is written beyond the shape and the first pointer, and
+          // the result is an all-zero vector.
           if (nzcount > 0)
           {
-            rs_i32[rs_ptr] = 0;
             if (ccount > 0) rs_i32[rs_codeptr] = 0;
-
-            rs_i32[rs_shape] = dimx;
 
             int ilist = 0;
             int jlist = 0; // Final nz count
@@ -314,8 +313,8 @@ namespace evnerel
               int l = ws_i32[(int)(ws_ptr_base + col)];
               int u = ws_i32[(int)(ws_ptr_base + col + 1)];
               int d = u - l;
-              int lcode = ws_i32[ws_codeptr_base + l];
-              int ucode = ws_i32[ws_codeptr_base + u];
+              int lcode = ws_ncodeatom > 0 ? ws_i32[ws_codeptr_base + l] : 0;
+              int ucode = ws_ncodeatom > 0 ? ws_i32[ws_codeptr_base + u] : 0;
 
               tcount += d;
               ccount += ws_ncodeatom > 0 ? ucode - lcode + 4 * d : 3 * d;

@@ -162,11 +162,11 @@ namespace evnerel.fusion
         double[] fop = rs.F64;
         int[] i32 = rs.I32;
 
+        i32[r_ptr] = 0;
+        i32[_rs_shape] = mdim0;
         if (nblocks > 0)
         {
-          i32[r_ptr] = 0;
           if (ii > 0) i32[_rs_codeptr] = 0;
-          i32[_rs_shape] = mdim0;
           int pk = 0, ptc = 0/*for col traverse*/, rs_nel = 0;
 
           jjj = 0; jj = 0;
