@@ -172,14 +172,14 @@ namespace evnerel.fusion
     protected void Task_setDataCallbackHandler(DataCallback callback)
     {
       this.user_callback = callback;
-      // Only one progress callback is installed on the task. Setting this one replaces the break
-      // callback and any earlier user callback.
-      task.set_Progress(callback);
+      // Only one progress callback is installed on the task. Setting this one replaces any earlier
+      // user callback, and the break request is still answered.
+      task.set_Progress(new UserBreakCallback(breaksolve, callback));
     }
     protected void Task_setCallbackHandler(Progress callback)
     {
       this.user_progress = callback;
-      task.set_Progress(callback);
+      task.set_Progress(new UserBreakCallback(breaksolve, callback));
     }
     protected internal void Task_putarowlist(int[] idxs,  long[] ptr,  int[] subj,  double[] cof)
     {
