@@ -2029,6 +2029,11 @@ namespace evnerel.fusion
       {
         for (int i = (int) (0); i < (int)ndim; ++i) { ri32[p_shp + i] = Shape[i]; }
       }
+      // Row i is the element at position Inst[i].
+      if (Inst != null)
+      {
+        for (int i = 0; i < nrows; ++i) { ri64[rs.Sp_base + i] = Inst[i]; }
+      }
 
       ri32[p_ptr + 0] = 0;
       int ptr = 0;
