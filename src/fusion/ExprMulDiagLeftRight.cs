@@ -764,8 +764,8 @@ namespace evnerel.fusion
 											wil[codeptrb + p + 1] = ii;
 										}
 										++p;
-										++nznnz;
 									}
+									++nznnz;
 									++ii1;
 									++jk;
 								}
