@@ -47,7 +47,7 @@ namespace evnerel.fusion
 			int fi32a = fi32c - ncall; // Base of the CODE length info
 			int fi64s =  hassp ? fi64 - nnz : fi64;  // Base of I64 sparsity indexes
 			int fi64idx = fi64s-nde; // Base of I64 non-zero indexes
-			int ff64con  = ff64 - nde - ncall; // Base of F64 constants
+			int ff64con  = ff64 - ncall; // Base of F64 constants
 
 			long var = 1;
 			for (int i = 0; i < nd; ++i)
@@ -114,8 +114,8 @@ namespace evnerel.fusion
 						throw new UnexpectedError ("Invalid code list result");
 				}	
 			}	
-			if (rec)
-				Validate_from(fi32a,fi64idx,ff64con,rec);
+			if (rec && fi32a > 0)
+				Validate_from(fi32a,fi64idx,ff64con-nde,rec);
 		}
 
 		private static int[] Slice(int[] a, int first, int last) {
