@@ -98,19 +98,17 @@ namespace evnerel.fusion
     public override  void Inst(long index, long offset,
                                int [] nindex,int [] nsubi,int [] nsubj)
                 {
-                  // The arguments are passed to X.Inst as nsubj then nsubi, the opposite order
-                  // from this method's parameters.
                   if (Dim == 0)
-                    {X.Inst(index % Xsize,offset,nindex,nsubj,nsubi);return;}                  
+                    {X.Inst(index % Xsize,offset,nindex,nsubi,nsubj);return;}                  
                   else if (D1*D2==1L)
-                    {X.Inst(index/Count,offset,nindex,nsubj,nsubi);return;}
+                    {X.Inst(index/Count,offset,nindex,nsubi,nsubj);return;}
                   
 
                   long ds = X.GetShape().Dim(Dim)*D2;
                   long ir = index % ds;
                   long id = index / (ds*Count);
 
-                  X.Inst(id*ds+ir,offset,nindex,nsubj,nsubi);
+                  X.Inst(id*ds+ir,offset,nindex,nsubi,nsubj);
                 } //Inst
 
     public override void Set_values (long start,
