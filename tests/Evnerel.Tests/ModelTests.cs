@@ -97,6 +97,17 @@ namespace Evnerel.Tests
         Assert.Equal("8\n0 0 1\n0 1 1\n0 4 1\n0 5 1\n1 2 1\n1 3 1\n1 6 1\n1 7 1\n",
                      TestUtil.Section(TestUtil.Cbf(M), "ACOORD"));
       }
+      using (Model M = new Model())
+      {
+        // A 2x2 expression with a sparsity pattern: element (0,0) is listed with no terms, and
+        // element (1,1) is x2 (native index 3; 0 stands for the constant).
+        Variable x = M.Variable("x", 3);
+        Expression e = new Expr(new long[] { 0, 0, 1 }, new long[] { 3 }, new double[] { 1 }, new double[] { 0, 0 },
+                                new int[] { 2, 2 }, new long[] { 0, 3 });
+        M.Constraint(e, Domain.LessThan(1.0));
+        M.Constraint(Expr.MulDiag(Matrix.Sparse(2, 2, new int[] { 0, 1 }, new int[] { 0, 1 }, new double[] { 5, 7 }), e), Domain.LessThan(1.0));
+        Assert.Equal("2\n3 2 1\n5 2 7\n", TestUtil.Section(TestUtil.Cbf(M), "ACOORD"));
+      }
     }
 
     [Fact]

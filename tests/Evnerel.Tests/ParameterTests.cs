@@ -34,6 +34,13 @@ namespace Evnerel.Tests
           Assert.Equal("2\n0 0 -1\n0 1 1\n", TestUtil.Section(TestUtil.Cbf(C), "ACOORD"));
           Assert.Equal("2\n0 0 5\n0 1 1\n", TestUtil.Section(TestUtil.Cbf(M), "ACOORD"));
         }
+        // Merging the x0 terms of p x0 + q x0 + x1 adds a SUM code atom; the work stack, with x
+        // evaluated above that expression, passes its own check.
+        Parameter q = M.Parameter("q");
+        WorkStack rs = new WorkStack(), ws = new WorkStack(), xs = new WorkStack();
+        new ExprCompress(Expr.Add(Expr.Add(Expr.Mul(p, x.Index(0)), Expr.Mul(q, x.Index(0))), x.Index(1))).Eval(rs, ws, xs);
+        x.AsExpr().Eval(rs, ws, xs);
+        rs.Validate_all();
       }
     }
 
@@ -72,6 +79,16 @@ namespace Evnerel.Tests
         Assert.Equal("2\n0 2 2\n1 0 3\n", TestUtil.Section(TestUtil.Cbf(M), "ACOORD"));
         A.SetValue(6.0);
         Assert.Equal("2\n0 2 6\n1 0 6\n", TestUtil.Section(TestUtil.Cbf(M), "ACOORD"));
+        // Diagonals of products with A: y (3x2) meets A's entries at y[0,1] and y[2,0]; the sparse
+        // z meets none, so its rows are all zero.
+        Variable y = M.Variable("y", new int[] { 3, 2 });
+        Variable z = M.Variable("z", new int[] { 3, 2 }, Domain.GreaterThan(0.0).Sparse(new int[,] { { 0, 0 } }));
+        M.Constraint(Expr.MulDiag(y, A), Domain.LessThan(0.0));
+        M.Constraint(Expr.MulDiag(A, z), Domain.LessThan(0.0));
+        M.Constraint(Expr.MulDiag(z, A), Domain.LessThan(0.0));
+        string cbf = TestUtil.Cbf(M);
+        Assert.Equal("4\n0 2 6\n1 0 6\n2 4 6\n4 7 6\n", TestUtil.Section(cbf, "ACOORD"));
+        Assert.StartsWith("10 ", TestUtil.Section(cbf, "CON"));
 
         Assert.Throws<IndexError>(() => M.Parameter(new int[] { 2, 3 }, new int[,] { { 2, 0 } }));
         Assert.Throws<SparseFormatError>(() => M.Parameter(new int[] { 4 }, new long[] { 1, 1 }));
